@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// Moves this object to a given x and y while holding it at a fixed depth.
+/// </summary>
+public class mouseFollow : MonoBehaviour
+{
+    Vector3 tmpPosition;
+
+    /// <summary>
+    /// Fixed z for this object; x and y come from UpdatePosition.
+    /// </summary>
+    float zOffset = -0.5f;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        transform.position = new Vector3(transform.position.x, transform.position.y, zOffset);
+    }
+
+    public void UpdatePosition(Vector3 pos)
+    {
+        tmpPosition = pos;
+
+        transform.position = new Vector3(tmpPosition.x, tmpPosition.y, zOffset);
+
+    }
+}
