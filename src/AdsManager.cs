@@ -8,6 +8,14 @@ using UnityEngine.Events;
 
 public class AdsManager : MonoBehaviour {
 
+    /// <summary>
+    /// The reward types that ShowRewardedVideo takes.
+    /// </summary>
+    public static class reason
+    {
+        public const int x2Coins = 0;
+    }
+
     [SerializeField]
     private GameObject loadAdPanel;
 

@@ -1,8 +1,5 @@
-using Holoville.HOTween.Plugins;
-using UnityEngine.Analytics;
 using UnityEngine;
 using UnityEngine.UI;
-using Holoville.HOTween;
 
 /// <summary>
 /// Fills every cap card from the local player's saved levels and highlights the selected cap.

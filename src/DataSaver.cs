@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using IO.Swagger.Model;
 using SaveGameFree;
 using UnityEngine;
 using Heyzap;
 using SimpleJSON;
 using GoogleMobileAds.Api;
-using GooglePlayGames;
-using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.SavedGame;
 
 /// <summary>
 /// A persistent singleton. It loads or moves the save file, sets up the ad networks and shows a

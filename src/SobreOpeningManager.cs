@@ -1,7 +1,6 @@
 using Heyzap;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Analytics;
 using UnityEngine.UI;
 
 /// <summary>

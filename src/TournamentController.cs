@@ -4,7 +4,6 @@ using UnityEngine;
 using System;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using UnityEngine.Purchasing;
 
 /// <summary>
 /// Drives the tournament screen: draws the sixteen-cap bracket, fills each later round from the

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnityEngine.Analytics;
 
 /// <summary>
 /// Counts the ten tutorial steps in order; calls after the last step are counted in missionsInARow
