@@ -270,6 +270,7 @@ public class NewPlayerSaveData
     public int mission;
 
     public int money;
+    public int billetes;
 
     public SerializableRateManager rate;
 
@@ -325,6 +326,7 @@ public class NewPlayerSaveData
     public void SetMoney()
     {
         this.money = MultiplayerParams.Instance.localPlayer.GetPlayerCoins();
+        this.billetes = MultiplayerParams.Instance.localPlayer.GetPlayerBilletes();
     }
 
     public void SetMissionProgress()

@@ -97,10 +97,10 @@ public class UnitStatLoader : MonoBehaviour {
     }
 
     /// <summary>
-    /// This maps defence to 1..5, not efecto; effectFactor is set but not returned here.
+    /// Maps the Effect stat 1..20 to 1..5.
     /// </summary>
     internal float GetEffectFactor() {
-        return Utils.MapInterval(stats.defensa, 1, 20, 1, 5f);
+        return Utils.MapInterval(stats.efecto, 1, 20, 1, 5f);
     }
 
     public void SetAttributes(ChapaTeam.Attributes attr) {

@@ -1,0 +1,123 @@
+// Stand-in for the Unity engine: camera (orthographic mapping) and rendering holders that keep what they
+// are told (renderers, materials, sprites, textures, gradients, particle systems). Nothing is drawn.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        public float orthographicSize { get; set; } = 5f;
+
+        // The enabled camera on an active object tagged "MainCamera".
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject go in Engine.objects)
+                {
+                    if (go.destroyed || go.tag != "MainCamera" || !go.activeInHierarchy) continue;
+                    var cam = go.GetComponent<Camera>();
+                    if (!(cam is null) && cam.enabled) return cam;
+                }
+                return null;
+            }
+        }
+
+        float UnitsPerPixel => 2f * orthographicSize / Screen.height;
+
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            Vector3 c = transform.position;
+            return new Vector3(c.x + (position.x - Screen.width / 2f) * UnitsPerPixel,
+                               c.y + (position.y - Screen.height / 2f) * UnitsPerPixel, c.z + position.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 c = transform.position;
+            return new Vector3((position.x - c.x) / UnitsPerPixel + Screen.width / 2f,
+                               (position.y - c.y) / UnitsPerPixel + Screen.height / 2f, position.z - c.z);
+        }
+
+        public Ray ScreenPointToRay(Vector3 pos) => new Ray(ScreenToWorldPoint(new Vector3(pos.x, pos.y, 0f)), Vector3.forward);
+    }
+
+    public class Renderer : Component
+    {
+        Material _material;
+        public bool enabled { get; set; } = true;
+        public Material material { get => _material ??= new Material(); set => _material = value; }
+    }
+
+    public sealed class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Vector2 size { get; set; } = new Vector2(1f, 1f);
+        public Color color { get; set; } = Color.White;
+    }
+
+    public sealed class LineRenderer : Renderer
+    {
+        Gradient _gradient = new Gradient();
+        readonly Dictionary<int, Vector3> positions = new Dictionary<int, Vector3>();
+
+        public Gradient colorGradient   // a copy, as Unity returns
+        {
+            get => new Gradient { alphaKeys = _gradient.alphaKeys };
+            set => _gradient = new Gradient { alphaKeys = value.alphaKeys };
+        }
+        public void SetPosition(int index, Vector3 position) => positions[index] = position;
+        public Vector3 GetPosition(int index) => positions.TryGetValue(index, out var p) ? p : Vector3.zero;
+    }
+
+    public sealed class TrailRenderer : Renderer { }
+    public class MeshRenderer : Renderer { }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+        public Color color { get; set; } = Color.White;
+        public Texture mainTexture { get; set; }
+        public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
+        public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out var v) ? v : Vector2.zero;
+    }
+
+    public class Texture : Object
+    {
+        public int width { get; protected set; }
+        public int height { get; protected set; }
+    }
+
+    public sealed class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+
+    public sealed class Sprite : Object
+    {
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite();
+    }
+
+    public struct GradientAlphaKey
+    {
+        public float alpha, time;
+        public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
+    }
+
+    public class Gradient
+    {
+        GradientAlphaKey[] _alphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
+        public GradientAlphaKey[] alphaKeys   // a copy, as Unity returns
+        {
+            get => (GradientAlphaKey[])_alphaKeys.Clone();
+            set => _alphaKeys = (GradientAlphaKey[])value.Clone();
+        }
+    }
+
+    public sealed class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
+    }
+}
