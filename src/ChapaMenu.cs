@@ -341,8 +341,8 @@ public class ChapaMenu : MonoBehaviour
                 case CHAPATYPE.DEFENSA:
                     if (chapaRarity == 0)
                     {
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 2, 10);
-                        def = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
+                        def = Utils.MapInternal(opponentLevel, 1, 10, 2, 10);
+                        atk = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
                         eff = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
                     }
                     else if (chapaRarity == 1)
@@ -361,9 +361,9 @@ public class ChapaMenu : MonoBehaviour
                 case CHAPATYPE.EFECTO:
                     if (chapaRarity == 0)
                     {
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 2, 10);
+                        eff = Utils.MapInternal(opponentLevel, 1, 10, 2, 10);
                         def = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
-                        eff = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
+                        atk = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
                     }
                     else if (chapaRarity == 1)
                     {
@@ -381,8 +381,8 @@ public class ChapaMenu : MonoBehaviour
                 case CHAPATYPE.ATDE:
                     if (chapaRarity == 0)
                     {
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 2, 10);
-                        def = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
+                        atk = Utils.MapInternal(opponentLevel, 1, 10, 2, 9);
+                        def = Utils.MapInternal(opponentLevel, 1, 10, 1, 9);
                         eff = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
                     }
                     else if (chapaRarity == 1)
@@ -401,9 +401,9 @@ public class ChapaMenu : MonoBehaviour
                 case CHAPATYPE.ATEF:
                     if (chapaRarity == 0)
                     {
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 2, 10);
+                        atk = Utils.MapInternal(opponentLevel, 1, 10, 2, 9);
                         def = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
-                        eff = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
+                        eff = Utils.MapInternal(opponentLevel, 1, 10, 1, 9);
                     }
                     else if (chapaRarity == 1)
                     {
@@ -421,9 +421,9 @@ public class ChapaMenu : MonoBehaviour
                 case CHAPATYPE.DEFECTO:
                     if (chapaRarity == 0)
                     {
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 2, 10);
-                        def = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
-                        eff = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
+                        atk = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
+                        def = Utils.MapInternal(opponentLevel, 1, 10, 2, 9);
+                        eff = Utils.MapInternal(opponentLevel, 1, 10, 1, 9);
                     }
                     else if (chapaRarity == 1)
                     {
