@@ -89,6 +89,10 @@ public class DailyRewardsSetup : MonoBehaviour {
     }
 
     public void Collect() {
+        // The day and the count are set before the payout, whose save then keeps them.
+        MultiplayerParams.Instance.localPlayer.SetLastDayAsToday();
+        MultiplayerParams.Instance.localPlayer.AddDailyReward();
+
         // Every seventh day (counts 6, 13 and 20) gives a card pack. Other even counts give coins,
         // e.g. count 4 gives 100+2*50=200; odd counts give banknotes, e.g. count 3 gives
         // 15+1*5=20.
@@ -130,10 +134,6 @@ public class DailyRewardsSetup : MonoBehaviour {
             }
         }
 
-
-        // Saves the day before counting the reward, so a reopen on the same day shows no calendar.
-        MultiplayerParams.Instance.localPlayer.SetLastDayAsToday();
-        MultiplayerParams.Instance.localPlayer.AddDailyReward();
         TheObject.SetActive(false);
     }
 

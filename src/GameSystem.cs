@@ -213,10 +213,12 @@ public class GameSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// A pack gave new caps: the catalogue badge shows until each is selected.
+    /// A pack has raised its caps: the catalogue shows the new levels, and its badge shows until
+    /// each new cap is selected (the refresh reselects the current cap, which hides it if none).
     /// </summary>
     public void EnableNotifications()
     {
         newChapasBadge.SetActive(true);
+        chapaMenu.UpdateChapas();
     }
 }
