@@ -128,6 +128,11 @@ public static class Home
         var icons = Go("Icons", panel.transform).AddComponent<RectTransform>();
         icons.Children<Transform>(3, "Icon");
         panel.Set("iconsScroll", icons).scrollSpeed = 20;
+        // The credits restart when their end marker reaches the title; the strip wraps one 72-unit icon left.
+        var credits = Go("Credits", panel.transform).AddComponent<RectTransform>();
+        panel.Set("credits", credits).Set("creditsLimit", Go("CreditsEnd", new Vector3(0, -100, 0), credits).AddComponent<RectTransform>())
+            .Set("titleCredits", Go("Title", new Vector3(0, 50, 0), panel.transform).AddComponent<RectTransform>())
+            .Set("iconsLimit", Go("IconsLimit", new Vector3(-72, 0, 0), panel.transform).AddComponent<RectTransform>());
         Go("WinPopUp", main).Add<PopUpWinController>();
         var tutorial = Go("ShopTutorial", main).Add<TutorialSetups>();
         var tt = tutorial.transform;
@@ -135,7 +140,9 @@ public static class Home
             .Set("scrolz", tt.Children<ScrollRect>(2, "Scroll")).Set("buttsToDisable", tt.Children<Button>(4, "Button"));
 
         Go("ChapaBuyer").Add<ChapaBuyer>();
-        Go("UI").Add<ButtonScaler>().DesiredScale = new Vector3(1.1f, 1.1f, 1.1f);
+        var ui = Go("UI").Add<ButtonScaler>();
+        ui.DesiredScale = new Vector3(1.1f, 1.1f, 1.1f);
+        ui.QuitWindow = ui.transform.Child<Image>("QuitWindow", false);
         Fill();
     }
 

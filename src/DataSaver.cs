@@ -79,9 +79,9 @@ public class DataSaver : MonoBehaviour
     }
 
     /// <summary>
-    /// Save loading order: an old-format file is read into the local player and then deleted, so
-    /// the migration runs once. Otherwise the new file is loaded, and if no file exists, a first
-    /// save is written from the default player.
+    /// Save loading order: an old-format file is read into the local player, written in the new
+    /// format and deleted, so the migration runs once. Otherwise the new file is loaded, and if no
+    /// file exists, a first save is written from the default player.
     /// </summary>
     private void Start()
     {
@@ -97,6 +97,7 @@ public class DataSaver : MonoBehaviour
             File.Delete(path);
             // Old saves have no rate data, so migrated players start with a fresh rate record.
             rate = new RateManager(DateTime.UtcNow, false, false);
+            SavePlayerData(ref MultiplayerParams.Instance.localPlayer);
         }
         else
         {

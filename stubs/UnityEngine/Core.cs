@@ -298,7 +298,8 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
-        public Vector2 anchoredPosition { get; set; }
+        // Anchored at the parent's pivot: the anchored position is the local position's x and y.
+        public Vector2 anchoredPosition { get => localPos; set => localPos = new Vector3(value.x, value.y, localPos.z); }
         public Vector2 offsetMin { get; set; }
         public Vector2 offsetMax { get; set; }
     }
