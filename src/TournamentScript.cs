@@ -240,15 +240,14 @@ public class TournamentScript : MonoBehaviour
     //Calcula la recompensa en base al torneo actual.
     public int GetTournamentReward()
     {
-        progress = MultiplayerParams.Instance.localPlayer.GetMission();
-        currCup = ((progress - 1) / 10) + 1;
-        if (currCup <= 0)
-            currCup = 1;
+        int cup = ((MultiplayerParams.Instance.localPlayer.GetMission() - 1) / 10) + 1;
+        if (cup <= 0)
+            cup = 1;
 
-        if (currCup > 6)
-            currCup = 6;
+        if (cup > 6)
+            cup = 6;
 
-        return startReward * currCup;
+        return startReward * cup;
 
     }
 
@@ -348,9 +347,8 @@ public class TournamentScript : MonoBehaviour
             MultiplayerParams.Instance.SetDesignP2(opChapa._Base.sprite, opChapa._Design.sprite, opChapa._Design2.sprite);
 
 
-            // Uses the stored mission number directly as the index, one higher than the index
-            // UpdateWindow displays for the same mission.
-            MultiplayerParams.Instance.SetCurrentMission(ChapasData[MultiplayerParams.Instance.localPlayer.GetMission()]);
+            // The stored mission number is 1-based, as UpdateWindow shows it.
+            MultiplayerParams.Instance.SetCurrentMission(ChapasData[MultiplayerParams.Instance.localPlayer.GetMission() - 1]);
             MultiplayerParams.Instance.SetGameMode(MultiplayerParams.GameMode.OfflineMission);
             gs.ShowLoadingScreen();
         }
