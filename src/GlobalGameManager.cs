@@ -1091,7 +1091,7 @@ public class GlobalGameManager : MonoBehaviour
 		if (_isMultiplayer) {
 			if (!_victoryRegistered) {
 				MultiplayerParams.Instance.localPlayer.totalgames++;
-				MultiplayerParams.Instance.localPlayer.goals += totalWins;
+				MultiplayerParams.Instance.localPlayer.goals += PhotonNetwork.isMasterClient ? playerGoals : opponentGoals;
 			}
 			
 			PhotonNetwork.LeaveRoom();
