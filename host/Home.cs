@@ -89,6 +89,11 @@ public static class Home
             Enumerable.Range(0, Caps).Select(i => Cap(catalog, i, selection, badge, grey)).ToArray();
 
         Missions(main);
+        // The shop tutorial starts before the tournament, whose Start clears the -5 it looks for.
+        var tutorial = Go("ShopTutorial", main).Add<TutorialSetups>();
+        var tt = tutorial.transform;
+        tutorial.Set("windows", tt.Children<Transform>(9, "Window", false).Select(w => w.gameObject).ToArray())
+            .Set("scrolz", tt.Children<ScrollRect>(2, "Scroll")).Set("buttsToDisable", tt.Children<Button>(4, "Button"));
         Tournament(main);
 
         var formations = Go("Formations", main).transform;
@@ -129,10 +134,6 @@ public static class Home
         icons.Children<Transform>(3, "Icon");
         panel.Set("iconsScroll", icons).scrollSpeed = 20;
         Go("WinPopUp", main).Add<PopUpWinController>();
-        var tutorial = Go("ShopTutorial", main).Add<TutorialSetups>();
-        var tt = tutorial.transform;
-        tutorial.Set("windows", tt.Children<Transform>(9, "Window", false).Select(w => w.gameObject).ToArray())
-            .Set("scrolz", tt.Children<ScrollRect>(2, "Scroll")).Set("buttsToDisable", tt.Children<Button>(4, "Button"));
 
         Go("ChapaBuyer").Add<ChapaBuyer>();
         Go("UI").Add<ButtonScaler>().DesiredScale = new Vector3(1.1f, 1.1f, 1.1f);

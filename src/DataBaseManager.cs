@@ -461,6 +461,15 @@ public class DataBaseManager : MonoBehaviour {
             case TypeOfRequest.GET_CHAPAS:
                 if (text != string.Empty)//DB returned something
                 {
+                    List<int> levels;
+                    MultiplayerParams.Instance.localPlayer.GetAllChapas(out levels);
+                    foreach (KeyValuePair<string, JSONNode> chapa in JSONNode.Parse(text).AsObject)
+                    {
+                        int index = int.Parse(chapa.Key);
+                        while (levels.Count <= index) levels.Add(0);
+                        levels[index] = int.Parse(chapa.Value);
+                    }
+                    MultiplayerParams.Instance.localPlayer.SetChapasUnlocked(levels);
                 }
 
                 if (_initializingUser)
