@@ -89,6 +89,11 @@ public static class Home
             Enumerable.Range(0, Caps).Select(i => Cap(catalog, i, selection, badge, grey)).ToArray();
 
         Missions(main);
+        // The shop tutorial starts before the tournament, whose Start clears the -5 it looks for.
+        var tutorial = Go("ShopTutorial", main).Add<TutorialSetups>();
+        var tt = tutorial.transform;
+        tutorial.Set("windows", tt.Children<Transform>(9, "Window", false).Select(w => w.gameObject).ToArray())
+            .Set("scrolz", tt.Children<ScrollRect>(2, "Scroll")).Set("buttsToDisable", tt.Children<Button>(4, "Button"));
         Tournament(main);
 
         var formations = Go("Formations", main).transform;
@@ -134,10 +139,6 @@ public static class Home
             .Set("titleCredits", Go("Title", new Vector3(0, 50, 0), panel.transform).AddComponent<RectTransform>())
             .Set("iconsLimit", Go("IconsLimit", new Vector3(-72, 0, 0), panel.transform).AddComponent<RectTransform>());
         Go("WinPopUp", main).Add<PopUpWinController>();
-        var tutorial = Go("ShopTutorial", main).Add<TutorialSetups>();
-        var tt = tutorial.transform;
-        tutorial.Set("windows", tt.Children<Transform>(9, "Window", false).Select(w => w.gameObject).ToArray())
-            .Set("scrolz", tt.Children<ScrollRect>(2, "Scroll")).Set("buttsToDisable", tt.Children<Button>(4, "Button"));
 
         Go("ChapaBuyer").Add<ChapaBuyer>();
         var ui = Go("UI").Add<ButtonScaler>();
