@@ -61,7 +61,8 @@ public static class Match
         gm.coloresExterior = new[] { new Color(1, 1, 1, 1) };
         gm.texturasBalon = Blanks<Texture>(1);
         gm.victoryNotification = Go("Victory", gc.transform, null, false);
-        gm.victoryNotification.transform.Children<Text>(4, "Label");
+        // Child 3 shows the result: VICTORY as the scene has it, unless the code writes another.
+        gm.victoryNotification.transform.Children<Text>(4, "Label")[3].text = "VICTORY";
         gm.notification = Go("Notification", gc.transform, null, false);
         gm.notification.AddComponent<Animation>();
         var goal = Go("GoalNotification", gc.transform, null, false);
@@ -72,7 +73,7 @@ public static class Match
 
         Go("Pause").Add<PauseManager>();
         Go("Tuner").Add<ChapasTuner>();
-        var menu = Go("FormationsMenu", null, null, false);
+        var menu = Go("FormationsMenu", gc.transform, null, false);
         var frame = menu.transform.Child<Image>("Selection");
         menu.Add<InGameFormationsManager>().Set("formations", menu.transform.Children<InGameFormation>(Home.Formations, "Formation").Select(f =>
         {

@@ -794,7 +794,7 @@ public class GlobalGameManager : MonoBehaviour
         {
             Debug.Log("TEST: Partido finalizado en modo player vs IA.");
             //end of the game
-            if (playerGoals > goalLimit || playerGoals > opponentGoals)
+            if (playerGoals > goalLimit || playerGoals > opponentGoals || winGameCheat)
             {
                 print("Player 1 is the winner!!");
 

@@ -67,7 +67,7 @@ public class PauseManager : MonoBehaviour {
         {
             UnPauseGame();
             TournamentController.tournamentState = -1;
-            Application.LoadLevel("Menu-c#");
+            Application.LoadLevel("Home");
         }
         else
         {
