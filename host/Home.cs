@@ -16,13 +16,6 @@ public static class Home
     /// <summary>Caps 0..15 are basic, 16..25 rare, 26..31 epic (the pack draws use these counts).</summary>
     public const int Basic = 16, Rare = 10, Epic = 6, Caps = Basic + Rare + Epic, Formations = 24;
 
-    static readonly string[] capNames =
-    {
-        "Rookie", "Pebble", "Rusty", "Sunny", "Bolt", "Clover", "Dusty", "Pepper", "Lemon", "Copper", "Cola", "Minty",
-        "Cherry", "Olive", "Blue Lid", "Tin", "Tiger", "Falcon", "Comet", "Wave", "Ember", "Frost", "Viper", "Rocket",
-        "Thunder", "Jade", "Dragon", "Phoenix", "Titan", "Galaxy", "Crown", "Legend",
-    };
-
     public static void Build()
     {
         var cam = Go("Main Camera", null, "MainCamera");
@@ -158,7 +151,7 @@ public static class Home
         foreach (var a in art) a.sprite = Sprite();
         Go("New", card.transform, null, false);
         int rarity = i < Basic ? 0 : i < Basic + Rare ? 1 : 2, type = i % 6, b = 3 + 3 * rarity;
-        card.ChapaName = capNames[i];
+        card.ChapaName = "Cap " + (i + 1);
         card.chapaRarity = rarity;
         card.baseAtk = b + (type == 0 || type == 3 || type == 4 ? 3 : 0);
         card.baseDef = b + (type == 1 || type == 3 || type == 5 ? 3 : 0);

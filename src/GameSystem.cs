@@ -46,25 +46,25 @@ public class GameSystem : MonoBehaviour
     private GameObject newChapasBadge;
 
     private Animator loadingAnim;
-    private bool _loadingHidden;
 
+    /// <summary>
+    /// The saver loads once, in the first Home. Back from a match it has loaded already and lifts
+    /// no loading screen, so it is lifted here.
+    /// </summary>
     private void Awake()
     {
         loadingAnim = GameObject.Find("LoadingScreenCanvas").GetComponent<Animator>();
+        if (DataSaver.Instance != null && DataSaver.Instance.rate != null)
+        {
+            loadingAnim.SetTrigger("Loaded");
+        }
     }
 
     /// <summary>
-    /// Back from a match the saver has already started, so the loading screen is lifted here. A
-    /// match won against the computer shows its reward popup once.
+    /// A match won against the computer shows its reward popup once.
     /// </summary>
     private void Start()
     {
-        if (DataSaver.Instance != null && DataSaver.Instance.rate != null && !_loadingHidden)
-        {
-            _loadingHidden = true;
-            loadingAnim.SetTrigger("Loaded");
-        }
-
         if (MultiplayerParams.Instance.GetMatchState() == 1)
         {
             winPopUp.ShowRewardWindow();
@@ -133,7 +133,6 @@ public class GameSystem : MonoBehaviour
     /// </summary>
     public void HideLoadingScreen()
     {
-        _loadingHidden = true;
         loadingAnim.SetTrigger("Loaded");
         GameObject.Find("Canvas-TopBar").GetComponent<DailyRewardsSetup>().CheckDailyReward();
     }

@@ -43,7 +43,6 @@ public class MultiplayerParams : MonoBehaviour
     private int opponentChapa;
     private string opponentName = "";
     private int matchGoals;
-    private OnlineMode onlineMode;
     private int modeFee;
     private Region region;
     private TournamentScript.MissionChapas currentMission;
@@ -105,16 +104,12 @@ public class MultiplayerParams : MonoBehaviour
 
     public void SetDesignP1(Sprite baseSprite, Sprite design, Sprite design2)
     {
-        designP1.baseSprite = baseSprite;
-        designP1.design = design;
-        designP1.design_2 = design2;
+        designP1 = new ChapaDesign { baseSprite = baseSprite, design = design, design_2 = design2 };
     }
 
     public void SetDesignP2(Sprite baseSprite, Sprite design, Sprite design2)
     {
-        designP2.baseSprite = baseSprite;
-        designP2.design = design;
-        designP2.design_2 = design2;
+        designP2 = new ChapaDesign { baseSprite = baseSprite, design = design, design_2 = design2 };
     }
 
     public void SetFormationP1(int formation)
@@ -178,7 +173,6 @@ public class MultiplayerParams : MonoBehaviour
     /// </summary>
     public void SetOnlineMode(OnlineMode mode, int fee, Region region)
     {
-        onlineMode = mode;
         modeFee = fee;
         this.region = region;
     }
@@ -203,10 +197,6 @@ public class MultiplayerParams : MonoBehaviour
         currentMission = mission;
     }
 
-    /// <summary>
-    /// In a mission the first myChapas positions are the player's caps, the last one is the ball
-    /// and those in between are the opponents.
-    /// </summary>
     public TournamentScript.MissionChapas GetCurrentMission()
     {
         return currentMission;

@@ -13,10 +13,6 @@ public class OpponentAI : MonoBehaviour {
     /// Seconds the CPU thinks before its shot.
     /// </summary>
     private float thinkTime = 1f;
-    /// <summary>
-    /// Impulse per unit of drag distance, as for a human's shot (playerController).
-    /// </summary>
-    private float shotForce = 7f;
 
     private PlayerAI playerAI;
     private TurnManager turnManager;
@@ -64,7 +60,7 @@ public class OpponentAI : MonoBehaviour {
         float pull = Random.Range(1.5f, GlobalGameManager.maxDistance);
 
         GlobalGameManager.opponentsTurn = false;
-        shooter.GetComponent<Rigidbody>().AddForce(dir * pull * shotForce * shooter.GetComponent<UnitStatLoader>().GetAttackFactor(), ForceMode.Impulse);
+        shooter.GetComponent<Rigidbody>().AddForce(dir * pull * playerController.shotForce * shooter.GetComponent<UnitStatLoader>().GetAttackFactor(), ForceMode.Impulse);
         turnManager.PoolRigidbodies();
     }
 

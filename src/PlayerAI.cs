@@ -215,7 +215,8 @@ public class PlayerAI : MonoBehaviour {
     }
 
     /// <summary>
-    /// Both teams back to their formations, for a restart of the whole match.
+    /// Both teams to their formations, at the start of a match in modes 0 to 2 and for a restart
+    /// of the whole match.
     /// </summary>
     public void ChangeFormationsStart() {
         StartCoroutine(changeFormation(playerTeam, playerFormation, 0.6f, 1));

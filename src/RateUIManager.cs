@@ -16,7 +16,7 @@ public class RateUIManager : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        if (DataSaver.Instance != null && DataSaver.Instance.rate != null)
+        if (DataSaver.Instance.rate != null)
         {
             SetRate();
         }

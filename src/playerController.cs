@@ -18,7 +18,7 @@ public class playerController : MonoBehaviour {
     /// Impulse per unit of drag distance, before the attack factor: a full drag of maxDistance (3)
     /// with attack factor 1.1 to 1.3 gives about 23 to 27.
     /// </summary>
-    private float shotForce = 7f;
+    internal const float shotForce = 7f;
     private float totalResetTime = 0.5f;
     private float chapaRadius;
 
