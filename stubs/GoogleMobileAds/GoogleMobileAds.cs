@@ -1,6 +1,6 @@
 // Stands in for the Google Mobile Ads (AdMob) plugin's MobileAds, AdRequest, InterstitialAd and
 // CustomNativeTemplateAd: a load reports the ad loaded, Show reports it opened and then closed. Answers come
-// on the next frame, as from the SDK. Test-facing: InterstitialAd.FailNextLoad(), InterstitialAd.ResetStandIn().
+// on the next frame, as from the SDK.
 using System;
 using UnityEngine;
 
@@ -31,13 +31,7 @@ namespace GoogleMobileAds.Api
 
     public class InterstitialAd
     {
-        static bool failNextLoad;
         bool loaded, destroyed;
-
-        static InterstitialAd()
-        {
-            Engine.OnReset += ResetStandIn;
-        }
 
         public InterstitialAd(string adUnitId)
         {
@@ -48,19 +42,12 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
 
-        /// <summary>Next frame: OnAdLoaded, or OnAdFailedToLoad after FailNextLoad.</summary>
+        /// <summary>Next frame: OnAdLoaded.</summary>
         public void LoadAd(AdRequest request)
         {
-            bool fails = failNextLoad;
-            failNextLoad = false;
             NextFrame.Run(() =>
             {
                 if (destroyed) return;
-                if (fails)
-                {
-                    OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-                    return;
-                }
                 loaded = true;
                 OnAdLoaded?.Invoke(this, EventArgs.Empty);
             });
@@ -85,17 +72,6 @@ namespace GoogleMobileAds.Api
         public void Destroy()
         {
             destroyed = true;
-        }
-
-        /// <summary>Test-facing: the next LoadAd fails.</summary>
-        public static void FailNextLoad()
-        {
-            failNextLoad = true;
-        }
-
-        public static void ResetStandIn()
-        {
-            failNextLoad = false;
         }
     }
 }

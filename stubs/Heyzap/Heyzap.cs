@@ -1,6 +1,6 @@
 // Stands in for the Heyzap ads SDK: an ad fetch reports the ad available, Show reports it shown and
 // then its result. Answers come on the next frame, as from the SDK. The test suite only logs.
-// Test-facing: HZIncentivizedAd.FailNextFetch(), IncompleteNextShow(), ResetStandIn().
+// Test-facing: HZIncentivizedAd.FailNextFetch(), IncompleteNextShow().
 using UnityEngine;
 
 namespace Heyzap

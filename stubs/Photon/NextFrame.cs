@@ -1,5 +1,5 @@
-// Part of the SDK stand-ins (Photon, Heyzap, Tapdaq, GoogleMobileAds): the SDKs answer from their own
-// network loop, never inside the caller's call, so their callbacks run here on a later frame.
+// Stands in for the SDKs' own network loop (Photon, Heyzap, Tapdaq, GoogleMobileAds): they answer never
+// inside the caller's call, so their callbacks run here on a later frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

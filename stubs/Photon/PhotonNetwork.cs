@@ -1,14 +1,14 @@
 // Stands in for Photon PUN classic's PhotonNetwork, PhotonPlayer, PhotonTargets and [PunRPC]: a plain
 // single-client cloud. Connecting succeeds; a random join fails while no room is open; creating a room
 // makes this client the master. The other player is played by the host or a test (OpenRoomByOtherPlayer,
-// JoinOtherPlayer, OtherPlayerLeaves, DeliverRPC, SentRPCs). Callbacks reach every active Photon.PunBehaviour.
+// JoinOtherPlayer, DeliverRPC, SentRPCs). Callbacks reach every active Photon.PunBehaviour.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+public enum PhotonTargets { Others = 1, OthersBuffered = 4 }
 
 [AttributeUsage(AttributeTargets.Method)]
 public sealed class PunRPC : Attribute
@@ -18,28 +18,23 @@ public sealed class PunRPC : Attribute
 public class PhotonPlayer
 {
     public int ID { get; internal set; }
-    public string NickName { get; set; }
 
-    internal PhotonPlayer(int id, string nickName)
+    internal PhotonPlayer(int id)
     {
         ID = id;
-        NickName = nickName;
     }
 }
 
 /// <summary>An RPC this client sent (stand-in record for tests).</summary>
 public class SentRpc
 {
-    public PhotonView view;
     public string method;
-    public PhotonTargets target;
     public object[] args;
 }
 
 public static class PhotonNetwork
 {
     static PhotonPlayer openRoomOwner;   // the other player whose room is open for JoinRandomRoom
-    static PhotonPlayer other;           // the other player in our room
     static int session;                  // bumped by Disconnect and reset: answers on their way are dropped
     static int lastViewId;
 
@@ -55,12 +50,6 @@ public static class PhotonNetwork
     public static bool inRoom { get; private set; }
     public static PhotonPlayer player { get; private set; }
     public static List<SentRpc> SentRPCs { get; } = new List<SentRpc>();
-
-    public static string playerName
-    {
-        get { return player.NickName; }
-        set { player.NickName = value; }
-    }
 
     public static bool ConnectUsingSettings(string gameVersion)
     {
@@ -85,7 +74,6 @@ public static class PhotonNetwork
                 Raise(b => b.OnPhotonRandomJoinFailed(new object[] { (short)32760, "No match found" }));
                 return;
             }
-            other = openRoomOwner;
             openRoomOwner = null;
             EnterRoom(false);
         });
@@ -98,7 +86,6 @@ public static class PhotonNetwork
         Answer(() =>
         {
             if (inRoom) return;
-            other = null;
             EnterRoom(true);
         });
         return true;
@@ -117,9 +104,7 @@ public static class PhotonNetwork
     {
         if (!inRoom) return false;
         inRoom = isMasterClient = false;
-        other = null;
         player.ID = -1;
-        NextFrame.Run(() => Raise(b => b.OnLeftRoom()));
         return true;
     }
 
@@ -157,40 +142,21 @@ public static class PhotonNetwork
         return go;
     }
 
-    internal static void RPC(PhotonView view, string methodName, PhotonTargets target, object[] args)
-    {
-        SentRPCs.Add(new SentRpc { view = view, method = methodName, target = target, args = args });
-        if (target == PhotonTargets.All || target == PhotonTargets.AllBuffered ||
-            target == PhotonTargets.AllViaServer || target == PhotonTargets.AllBufferedViaServer)
-            DeliverRPC(view, methodName, args);
-    }
-
     // ---- host/test-facing: the other player ----
 
     /// <summary>Another player has opened a room: the next JoinRandomRoom joins it, this client not being master.</summary>
     public static void OpenRoomByOtherPlayer(string nickName)
     {
-        openRoomOwner = new PhotonPlayer(1, nickName);
+        openRoomOwner = new PhotonPlayer(1);
     }
 
     /// <summary>Another player joins the room this client is in: OnPhotonPlayerConnected.</summary>
     public static PhotonPlayer JoinOtherPlayer(string nickName)
     {
         if (!inRoom) throw new InvalidOperationException("JoinOtherPlayer: this client is in no room");
-        other = new PhotonPlayer(player.ID == 1 ? 2 : 1, nickName);
-        PhotonPlayer joined = other;
+        PhotonPlayer joined = new PhotonPlayer(player.ID == 1 ? 2 : 1);
         Raise(b => b.OnPhotonPlayerConnected(joined));
         return joined;
-    }
-
-    /// <summary>The other player leaves the room (this client becomes master): OnPhotonPlayerDisconnected.</summary>
-    public static void OtherPlayerLeaves()
-    {
-        PhotonPlayer left = other;
-        if (left == null) return;
-        other = null;
-        isMasterClient = true;
-        Raise(b => b.OnPhotonPlayerDisconnected(left));
     }
 
     /// <summary>An RPC arrives for the view: its [PunRPC] method of that name runs on the view's GameObject.</summary>
@@ -221,8 +187,8 @@ public static class PhotonNetwork
     public static void ResetStandIn()
     {
         automaticallySyncScene = connected = inRoom = isMasterClient = false;
-        player = new PhotonPlayer(-1, "");
-        openRoomOwner = other = null;
+        player = new PhotonPlayer(-1);
+        openRoomOwner = null;
         SentRPCs.Clear();
         session++;
         lastViewId = 1000;

@@ -1,5 +1,5 @@
 // Stands in for Photon PUN classic's PhotonView, Photon.MonoBehaviour and Photon.PunBehaviour.
-// RPCs go through PhotonNetwork (recorded; to All also run here).
+// RPCs are recorded in PhotonNetwork.SentRPCs (the game sends them only to the other player).
 public class PhotonView : Photon.MonoBehaviour
 {
     internal int ownerId;   // 0: a scene view, owned by the master client
@@ -13,7 +13,7 @@ public class PhotonView : Photon.MonoBehaviour
 
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
-        PhotonNetwork.RPC(this, methodName, target, parameters);
+        PhotonNetwork.SentRPCs.Add(new SentRpc { method = methodName, args = parameters });
     }
 
     public void TransferOwnership(int newOwnerId)
@@ -35,13 +35,11 @@ namespace Photon
     public class PunBehaviour : MonoBehaviour
     {
         public virtual void OnConnectedToMaster() { }
-        public virtual void OnJoinedLobby() { }
         public virtual void OnPhotonRandomJoinFailed(object[] codeAndMsg) { }
         public virtual void OnCreatedRoom() { }
         public virtual void OnJoinedRoom() { }
         public virtual void OnPhotonPlayerConnected(PhotonPlayer newPlayer) { }
         public virtual void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer) { }
-        public virtual void OnLeftRoom() { }
         public virtual void OnDisconnectedFromPhoton() { }
     }
 }

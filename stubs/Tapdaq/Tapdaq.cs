@@ -1,6 +1,6 @@
 // Stands in for the Tapdaq ads SDK: Init succeeds and raises TapdaqConfigLoaded on the next frame; an
 // interstitial load makes it ready on the next frame, Show logs it shown; the more-apps ad and the
-// mediation debugger only log. Test-facing: AdManager.ResetStandIn().
+// mediation debugger only log.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

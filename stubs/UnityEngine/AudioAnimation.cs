@@ -12,9 +12,8 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool mute { get; set; }
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
         public void PlayOneShot(AudioClip clip) => oneShots.Add(clip);
     }
 
@@ -35,7 +34,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public readonly List<string> triggers = new List<string>();   // triggers set and not reset, in order
-        public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         public string currentStateName = "";                          // set by the host or a test
         readonly HashSet<string> parameters = new HashSet<string>();
@@ -43,7 +41,7 @@ namespace UnityEngine
         public int parameterCount => parameters.Count;   // the parameters used so far
         public void SetTrigger(string name) { parameters.Add(name); triggers.Add(name); }
         public void ResetTrigger(string name) { parameters.Add(name); triggers.RemoveAll(t => t == name); }
-        public void SetBool(string name, bool value) { parameters.Add(name); bools[name] = value; }
+        public void SetBool(string name, bool value) => parameters.Add(name);
         public void SetInteger(string name, int value) { parameters.Add(name); ints[name] = value; }
         public bool HasState(int layerIndex, int stateID) =>   // stateID: the state name's hash
             layerIndex == 0 && currentStateName != "" && stateID == currentStateName.GetHashCode();

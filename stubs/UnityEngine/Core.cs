@@ -64,16 +64,12 @@ namespace UnityEngine
         internal bool activeSelfValue = true, kept;
         string _tag = "Untagged";
 
-        // new GameObject(name, typeof(RectTransform)) gives the object a RectTransform as its transform.
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
-            Transform t = Array.IndexOf(components, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform();
-            t.go = this;
-            this.components.Add(t);
-            transform = t;
+            transform = new Transform { go = this };
+            components.Add(transform);
             Engine.objects.Add(this);
-            foreach (Type type in components) AddComponent(type);
         }
 
         public Transform transform { get; private set; }
@@ -149,8 +145,7 @@ namespace UnityEngine
             return default;
         }
 
-        public void SendMessage(string methodName) => Engine.SendMessage(this, methodName, false, null);
-        public void SendMessage(string methodName, object value) => Engine.SendMessage(this, methodName, true, value);
+        public void SendMessage(string methodName, object value) => Engine.SendMessage(this, methodName, value);
 
         public static GameObject Find(string name)
         {
@@ -181,14 +176,12 @@ namespace UnityEngine
 
         public GameObject gameObject => go;
         public Transform transform => go.transform;
-        public string tag { get => go.tag; set => go.tag = value; }
-        public override string name { get => go.name; set => go.name = value; }
+        public string tag => go.tag;
+        public override string name => go.name;
         public bool CompareTag(string tag) => go.tag == tag;
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        public void SendMessage(string methodName) => go.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -219,15 +212,13 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(c => c.owner == (object)this && c.routine == routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(c => c.owner == (object)this);
 
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == (object)this);
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName);
     }
 
-    public enum Space { World = 0, Self = 1 }
+    public enum Space { World = 0 }
 
     public class Transform : Component
     {
@@ -307,13 +298,8 @@ namespace UnityEngine
     // Attributes the game's fields carry.
     public sealed class SerializeField : Attribute { }
     public sealed class ExecuteInEditMode : Attribute { }
-    public abstract class PropertyAttribute : Attribute { }
-    public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-    public class SpaceAttribute : PropertyAttribute { }
-    public class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    public class RangeAttribute : PropertyAttribute
-    {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-    }
+    public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+    public class SpaceAttribute : Attribute { }
+    public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+    public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 }

@@ -193,7 +193,7 @@ namespace UnityEngine
                 if (m.GetParameters().Length == 0) { Invoke(b, m, null); return; }
         }
 
-        internal static void SendMessage(GameObject go, string name, bool hasArg, object arg)
+        internal static void SendMessage(GameObject go, string name, object arg)
         {
             foreach (Component c in go.components.ToArray())
             {
@@ -202,7 +202,7 @@ namespace UnityEngine
                 foreach (MethodInfo m in Methods(b.GetType(), name))
                 {
                     ParameterInfo[] ps = m.GetParameters();
-                    if (hasArg && ps.Length == 1 && (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg))) { chosen = m; break; }
+                    if (ps.Length == 1 && (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg))) { chosen = m; break; }
                     if (ps.Length == 0 && chosen == null) chosen = m;
                 }
                 if (chosen != null) Invoke(b, chosen, chosen.GetParameters().Length == 1 ? new[] { arg } : null);
@@ -265,6 +265,7 @@ namespace UnityEngine
 
         // Fills null serialized fields as Unity's serializer leaves them: arrays empty, lists new,
         // strings "", [Serializable] plain classes new; engine-object fields stay null.
+#pragma warning disable SYSLIB0050
         internal static void FillSerialized(object target, int depth)
         {
             if (depth > 7) return;
@@ -503,18 +504,16 @@ namespace UnityEngine
     public class Time
     {
         static double clock;
-        static float delta, unscaled, fixedDelta = 0.02f, scale = 1f;
+        static float delta, fixedDelta = 0.02f, scale = 1f;
         internal static bool inFixedStep;
 
         public static float time => (float)clock;
         public static float deltaTime => inFixedStep ? fixedDelta : delta;   // as Unity: fixed step inside FixedUpdate
-        public static float unscaledDeltaTime => unscaled;
         public static float fixedDeltaTime { get => fixedDelta; set => fixedDelta = value; }
         public static float timeScale { get => scale; set => scale = value; }
 
         internal static void BeginFrame(float frameTime)
         {
-            unscaled = frameTime;
             delta = frameTime * scale;
             clock += delta;
         }
@@ -522,16 +521,15 @@ namespace UnityEngine
         internal static void ResetClock()
         {
             clock = 0;
-            delta = unscaled = 0;
+            delta = 0;
             fixedDelta = 0.02f;
             scale = 1f;
             inFixedStep = false;
         }
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForEndOfFrame { }
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -540,7 +538,7 @@ namespace UnityEngine
     {
         public abstract bool keepWaiting { get; }
     }
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
@@ -588,7 +586,7 @@ namespace UnityEngine.SceneManagement
 {
     using UnityEngine.Events;
 
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public struct Scene
     {

@@ -1,11 +1,11 @@
 // Stand-in for the Unity engine: plain physics. Rigidbodies move by velocity with drag each fixed step;
-// collisions and triggers are not simulated (the host sends OnCollisionEnter/OnTriggerEnter);
+// collisions and triggers are not simulated (the host or a test sends OnTriggerEnter);
 // ray and sphere casts test SphereColliders in the plane of the table (the camera looks along +z).
 using System;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1 }
+    public enum ForceMode { Impulse = 1 }
 
     public sealed class Rigidbody : Component
     {
@@ -16,11 +16,7 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public bool detectCollisions { get; set; } = true;
 
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            float m = mass > 0f ? mass : 1f;
-            velocity += mode == ForceMode.Impulse ? force * (1f / m) : force * (Time.fixedDeltaTime / m);
-        }
+        public void AddForce(Vector3 force, ForceMode mode) => velocity += force * (1f / (mass > 0f ? mass : 1f));   // an impulse
     }
 
     public sealed class PhysicMaterial : Object
@@ -33,13 +29,13 @@ namespace UnityEngine
     {
         PhysicMaterial _material;
         public bool isTrigger { get; set; }
-        public PhysicMaterial material { get => _material ??= new PhysicMaterial(); set => _material = value; }
+        public PhysicMaterial material => _material ??= new PhysicMaterial();
     }
 
     public sealed class SphereCollider : Collider
     {
         public float radius { get; set; } = 0.5f;
-        public Vector3 center { get; set; }
+        public Vector3 center { get; }
     }
 
     public struct Ray
@@ -52,27 +48,18 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
         public Transform transform => collider?.transform;
     }
 
     public struct ContactPoint
     {
-        public ContactPoint(Vector3 point) { this.point = point; }
         public Vector3 point { get; }
     }
 
     public class Collision
     {
-        public Collision(GameObject gameObject, ContactPoint[] contacts, Vector3 relativeVelocity)
-        {
-            this.gameObject = gameObject;
-            this.contacts = contacts;
-            this.relativeVelocity = relativeVelocity;
-        }
         public GameObject gameObject { get; }
         public ContactPoint[] contacts { get; }
-        public Vector3 relativeVelocity { get; }
     }
 
     public class Physics
@@ -108,7 +95,6 @@ namespace UnityEngine
                     if (dx * dx + dy * dy > reach * reach || t >= best) continue;
                     best = t;
                     hitInfo.collider = sc;
-                    hitInfo.point = p;
                 }
             }
             return !(hitInfo.collider is null);

@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine: camera (orthographic mapping) and rendering holders that keep what they
-// are told (renderers, materials, sprites, textures, gradients, particle systems). Nothing is drawn.
-using System.Collections.Generic;
+// Stand-in for the Unity engine: camera (orthographic mapping) and plain rendering holders (renderers,
+// materials, sprites, textures, gradients, particle systems). Nothing is drawn.
 
 namespace UnityEngine
 {
@@ -46,28 +45,19 @@ namespace UnityEngine
     {
         Material _material;
         public bool enabled { get; set; } = true;
-        public Material material { get => _material ??= new Material(); set => _material = value; }
+        public Material material => _material ??= new Material();
     }
 
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Vector2 size { get; set; } = new Vector2(1f, 1f);
-        public Color color { get; set; } = Color.White;
     }
 
     public sealed class LineRenderer : Renderer
     {
-        Gradient _gradient = new Gradient();
-        readonly Dictionary<int, Vector3> positions = new Dictionary<int, Vector3>();
-
-        public Gradient colorGradient   // a copy, as Unity returns
-        {
-            get => new Gradient { alphaKeys = _gradient.alphaKeys };
-            set => _gradient = new Gradient { alphaKeys = value.alphaKeys };
-        }
-        public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions.TryGetValue(index, out var p) ? p : Vector3.zero;
+        public Gradient colorGradient => new Gradient();   // a copy of its (default) gradient, as Unity returns
+        public void SetPosition(int index, Vector3 position) { }
     }
 
     public sealed class TrailRenderer : Renderer { }
@@ -75,11 +65,9 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         public Color color { get; set; } = Color.White;
         public Texture mainTexture { get; set; }
-        public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
-        public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out var v) ? v : Vector2.zero;
+        public void SetTextureOffset(string name, Vector2 value) { }
     }
 
     public class Texture : Object
@@ -100,8 +88,7 @@ namespace UnityEngine
 
     public struct GradientAlphaKey
     {
-        public float alpha, time;
-        public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
+        public GradientAlphaKey(float alpha, float time) { }
     }
 
     public class Gradient
@@ -116,8 +103,7 @@ namespace UnityEngine
 
     public sealed class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
     }
 }

@@ -17,13 +17,10 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    public abstract class UnityEventBase { }
-
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveAllListeners() => calls.Clear();
         public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
     }
 }
@@ -41,51 +38,39 @@ namespace UnityEngine.EventSystems
             get => _current ? _current : (_current = FindObjectOfType<EventSystem>());
             set => _current = value;
         }
-        public GameObject currentSelectedGameObject { get; set; }
+        public GameObject currentSelectedGameObject { get; }
     }
 }
 
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : UIBehaviour
+    public class Image : UIBehaviour
     {
         public Color color { get; set; } = Color.White;
         public Material material { get; set; }
         public bool raycastTarget { get; set; } = true;
-    }
-
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
-    {
         public Sprite sprite { get; set; }
         public float fillAmount { get; set; } = 1f;
     }
 
-    public class Text : MaskableGraphic
+    public class Text : UIBehaviour
     {
         public string text { get; set; } = "";
     }
 
-    public class Selectable : UIBehaviour
+    public class Button : UIBehaviour
     {
         public bool interactable { get; set; } = true;
+        public UnityEvent onClick { get; } = new UnityEvent();
     }
 
-    public class Button : Selectable
-    {
-        public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
-    }
-
-    public class InputField : Selectable
+    public class InputField : UIBehaviour
     {
         public string text { get; set; } = "";
-        public bool isFocused { get; private set; }
-        public void ActivateInputField() => isFocused = true;
+        public void ActivateInputField() { }
     }
 
-    public class Slider : Selectable
+    public class Slider : UIBehaviour
     {
         public float value { get; set; }
     }

@@ -39,7 +39,6 @@ namespace UnityEngine
             });
         }
 
-        public bool isDone => done;
         public string text => done ? _text : "";
         public string error => done ? _error : null;   // null when the request succeeded
         public override bool keepWaiting => !done;
