@@ -25,7 +25,7 @@ public static class Kit
     public static GameObject Go(string name, Transform parent = null, string tag = null, bool active = true)
     {
         var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent);
+        if (parent != null) { go.transform.SetParent(parent); go.transform.localPosition = Vector3.zero; }
         if (tag != null) go.tag = tag;
         if (!active) go.SetActive(false);
         return go;

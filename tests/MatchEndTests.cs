@@ -34,6 +34,33 @@ public class MatchEndTests : MatchTest
         Assert.False(popUp.popUpWindow.activeSelf);
     }
 
+    [Fact]
+    public void BallHitsReachTheBallRotator()
+    {
+        StartMatch(0);
+        var ball = GameObject.FindGameObjectWithTag("ball");
+        var rb = ball.GetComponent<Rigidbody>();
+        Vector3 at = ball.transform.position;
+        void Hit(GameObject other, Vector3 side) =>
+            ball.SendMessage("OnCollisionEnter", new Collision(other, new[] { new ContactPoint(at + side * 0.5f) }));
+
+        rb.velocity = new Vector3(10, 0, 0);
+        Hit(GameObject.Find("WallRight"), Vector3.right);    // a fast wall hit: 1% faster, once
+        Hit(GameObject.Find("WallRight"), Vector3.right);
+        Assert.Equal(10.1f, rb.velocity.x, 3);
+
+        Vector3 toGoal = GameObject.Find("opponentGoalCenter").transform.position - at;
+        ball.SendMessage("OnTriggerEnter", GameObject.FindGameObjectWithTag("corner").GetComponent<Collider>());
+        Hit(GameObject.Find("WallRight"), Vector3.right);    // after a corner the wall turns it toward the goal
+        Assert.True(Vector3.Angle(rb.velocity, toGoal) < Vector3.Angle(Vector3.right, toGoal));
+
+        rb.velocity = Vector3.zero;
+        var cap = PlayerAI.playerTeam[0];
+        cap.GetComponent<Rigidbody>().velocity = new Vector3(25, 0, 0);
+        Hit(cap, -Vector3.right);                              // a fast cap pushes it away from the contact
+        Assert.True(rb.velocity.x > 0);
+    }
+
     [Theory]
     [InlineData(false, RightGoal, "0-0", false)]   // the kick-off shot: a foul, the turn is lost
     [InlineData(true, RightGoal, "1-0", false)]    // the CPU conceded: its turn

@@ -95,6 +95,20 @@ public class OnlineTests : GameTest
         Assert.Equal((1, 1, 2), (Player.wongames, Player.totalgames, Player.goals));
     }
 
+    [Fact]
+    public void RivalLeavingTheSearchTakesTheMenuBack()
+    {
+        OpenHome();
+        Meet(false);
+        Engine.Run(1);
+        PhotonNetwork.OtherPlayerLeaves();
+        Engine.Run(1);
+        Assert.False(PhotonNetwork.connected);
+        Assert.Contains("BackFromOnline", GameObject.Find("Canvas-Main").GetComponent<Animator>().triggers);
+        Assert.Equal("Your opponent has left", Get<Text>(Find<GameSystem>(), "notificationText").text);
+        Assert.Equal("Home", SceneManager.GetActiveScene().name);
+    }
+
     [Theory]
     [InlineData(0, 100)]
     [InlineData(1, 1000)]

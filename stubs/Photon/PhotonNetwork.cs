@@ -1,7 +1,7 @@
 // Stands in for Photon PUN classic's PhotonNetwork, PhotonPlayer, PhotonTargets and [PunRPC]: a plain
 // single-client cloud. Connecting succeeds; a random join fails while no room is open; creating a room
 // makes this client the master. The other player is played by the host or a test (OpenRoomByOtherPlayer,
-// JoinOtherPlayer, DeliverRPC, SentRPCs). Callbacks reach every active Photon.PunBehaviour.
+// JoinOtherPlayer, OtherPlayerLeaves, DeliverRPC, SentRPCs). Callbacks reach every active Photon.PunBehaviour.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -157,6 +157,13 @@ public static class PhotonNetwork
         PhotonPlayer joined = new PhotonPlayer(player.ID == 1 ? 2 : 1);
         Raise(b => b.OnPhotonPlayerConnected(joined));
         return joined;
+    }
+
+    /// <summary>The other player leaves the room; this client becomes master: OnPhotonPlayerDisconnected.</summary>
+    public static void OtherPlayerLeaves()
+    {
+        isMasterClient = true;
+        Raise(b => b.OnPhotonPlayerDisconnected(new PhotonPlayer(player.ID == 1 ? 2 : 1)));
     }
 
     /// <summary>An RPC arrives for the view: its [PunRPC] method of that name runs on the view's GameObject.</summary>

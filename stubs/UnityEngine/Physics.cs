@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: plain physics. Rigidbodies move by velocity with drag each fixed step;
-// collisions and triggers are not simulated (the host or a test sends OnTriggerEnter);
+// collisions and triggers are not simulated (the host or a test sends OnCollisionEnter/OnTriggerEnter);
 // ray and sphere casts test SphereColliders in the plane of the table (the camera looks along +z).
 using System;
 
@@ -53,11 +53,14 @@ namespace UnityEngine
 
     public struct ContactPoint
     {
+        public ContactPoint(Vector3 point) { this.point = point; }
         public Vector3 point { get; }
     }
 
+    // What the host or a test hands to OnCollisionEnter, as the engine would.
     public class Collision
     {
+        public Collision(GameObject gameObject, ContactPoint[] contacts) { this.gameObject = gameObject; this.contacts = contacts; }
         public GameObject gameObject { get; }
         public ContactPoint[] contacts { get; }
     }
