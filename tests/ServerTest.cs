@@ -22,7 +22,7 @@ public abstract class ServerTest : GameTest, IDisposable
     {
         OpenHome();
         Set(Db, "server_url", server.Url);
-        Set(Db, "folder", "pennyfootball/");
+        Set(Db, "folder", "api/");
     }
 
     /// <summary>A form posted to the server as another install of the game would.</summary>
