@@ -39,6 +39,24 @@ public abstract class GameTest : IDisposable
         Engine.Run(seconds);
     }
 
+    /// <summary>
+    /// A finger on the cap, dragged by pull (world units), held, then lifted, as InputManager reads
+    /// touches; aiming runs while the finger is still down.
+    /// </summary>
+    protected static void Drag(GameObject cap, Vector3 pull, float hold = 0.4f, Action aiming = null)
+    {
+        Vector3 at = cap.transform.position;
+        Input.SetTouches(Camera.main.WorldToScreenPoint(at));
+        Input.SetButton("Fire1", true);
+        Engine.Step();
+        Input.SetTouches(Camera.main.WorldToScreenPoint(at + pull));
+        Engine.Run(hold);
+        aiming?.Invoke();
+        Input.SetButton("Fire1", false);
+        Engine.Step();
+        Input.SetTouches();
+    }
+
     protected static PlayerData Player => MultiplayerParams.Instance.localPlayer;
 
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();

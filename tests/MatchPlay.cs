@@ -28,16 +28,7 @@ public abstract class MatchTest : GameTest
     }
 
     /// <summary>A finger on the cap, dragged dx along x, lifted after hold seconds.</summary>
-    protected static void Flick(GameObject cap, float dx, float hold = 0.4f)
-    {
-        Input.SetTouches(Camera.main.WorldToScreenPoint(cap.transform.position));
-        Input.SetButton("Fire1", true);
-        Engine.Step();
-        Input.SetTouches(Camera.main.WorldToScreenPoint(cap.transform.position + new Vector3(dx, 0, 0)));
-        Engine.Run(hold);
-        Input.SetButton("Fire1", false);
-        Engine.Step();
-    }
+    protected static void Flick(GameObject cap, float dx, float hold = 0.4f) => Drag(cap, new Vector3(dx, 0, 0), hold);
 
     /// <summary>The side to play shoots: a player by touch, the CPU by itself.</summary>
     protected static void Shoot()

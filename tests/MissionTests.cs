@@ -23,18 +23,7 @@ public class MissionTests : GameTest
     }
 
     /// <summary>A finger on the cap, dragged to a point behind it and lifted: a shot away from that point.</summary>
-    static void Shoot(Vector3 pull)
-    {
-        var cam = Camera.main;
-        Input.SetTouches((Vector2)cam.WorldToScreenPoint(Cap.transform.position));
-        Input.SetButton("Fire1", true);
-        Engine.Step(2);
-        Input.SetTouches((Vector2)cam.WorldToScreenPoint(Cap.transform.position - pull));
-        Engine.Step(20);
-        Input.SetButton("Fire1", false);
-        Engine.Step();
-        Input.SetTouches();
-    }
+    static void Shoot(Vector3 pull) => Drag(Cap, -pull);
 
     /// <summary>A soft shot that scores nothing, then the table settles.</summary>
     static void Miss(GlobalGameManager gm)

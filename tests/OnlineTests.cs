@@ -24,18 +24,7 @@ public class OnlineTests : GameTest
     }
 
     /// <summary>A finger picks the cap, drags back to the left and lets go: a shot to the right.</summary>
-    static void Flick(GameObject cap)
-    {
-        Vector3 at = Camera.main.WorldToScreenPoint(cap.transform.position);
-        Input.SetTouches(new Vector2(at.x, at.y));
-        Input.SetButton("Fire1", true);
-        Engine.Step();
-        Input.SetTouches(new Vector2(at.x - 60, at.y));
-        Engine.Run(0.4f);
-        Input.SetButton("Fire1", false);
-        Engine.Step();
-        Input.SetTouches();
-    }
+    static void Flick(GameObject cap) => Drag(cap, new Vector3(-1.5f, 0, 0));
 
     static void BallIn(string goalTag) => GameObject.FindGameObjectWithTag("ball")
         .SendMessage("OnTriggerEnter", GameObject.FindGameObjectWithTag(goalTag).GetComponent<Collider>());

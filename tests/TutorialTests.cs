@@ -26,15 +26,9 @@ public class TutorialTests : ServerTest
     /// <summary>Touches the player's cap, pulls 2 units to its right and lets go: the hint's alpha while aiming.</summary>
     static float Shoot()
     {
-        Vector3 cap = Camera.main.WorldToScreenPoint(At("Player"));
-        Input.SetTouches(cap);
-        Input.SetButton("Fire1", true);
-        Engine.Step();
-        Input.SetTouches(Camera.main.WorldToScreenPoint(At("Player") + Vector3.right * 2));
-        Engine.Run(0.3f);
-        float alpha = GameObject.Find("TutorialCanvas").GetComponent<CanvasGroup>().alpha;
-        Input.SetButton("Fire1", false);
-        Engine.Step();
+        float alpha = 0;
+        Drag(GameObject.FindGameObjectWithTag("Player"), Vector3.right * 2, 0.3f,
+            () => alpha = GameObject.Find("TutorialCanvas").GetComponent<CanvasGroup>().alpha);
         return alpha;
     }
 
