@@ -81,13 +81,15 @@ public static class Home
         catalog.gameObject.Add<ChapaMenuController>().ChapasArray =
             Enumerable.Range(0, Caps).Select(i => Cap(catalog, i, selection, badge, grey)).ToArray();
 
-        Missions(main);
+        // Canvas-Main child 2; its script starts after the tournament's, whose Start raises the mission after a final.
+        var missions = Go("Missions", main);
         // The shop tutorial starts before the tournament, whose Start clears the -5 it looks for.
         var tutorial = Go("ShopTutorial", main).Add<TutorialSetups>();
         var tt = tutorial.transform;
         tutorial.Set("windows", tt.Children<Transform>(9, "Window", false).Select(w => w.gameObject).ToArray())
             .Set("scrolz", tt.Children<ScrollRect>(2, "Scroll")).Set("buttsToDisable", tt.Children<Button>(4, "Button"));
         Tournament(main);
+        Missions(missions);
 
         var formations = Go("Formations", main).transform;
         var frame = formations.Child<Image>("Selection");
@@ -118,7 +120,7 @@ public static class Home
         int[] fees = { 100, 1000, 5000 };
         var cards = online.Children<OnlineSetup>(3, "Mode");
         for (int i = 0; i < 3; i++)
-            cards[i].Set("modeNumber", i).Set("cost", fees[i]).Set("prize", 2 * fees[i]).Set("goals", i < 2 ? 2 : 3).Set("reqVictories", 3);
+            cards[i].Set("modeNumber", i).Set("cost", fees[i]).Set("prize", 2 * fees[i]).Set("goals", 2).Set("reqVictories", 3);
 
         Go("Profile", main, null, false).Add<ProfileUIController>();
         var settings = Go("Settings", main).Add<PlayerSoundSettings>().Set("musicSource", music);
@@ -206,9 +208,9 @@ public static class Home
     /// lists the player's caps (left of the ball, which they push towards the right goal), then
     /// the opponents (one more each cup, up to four), then the ball.
     /// </summary>
-    static void Missions(Transform main)
+    static void Missions(GameObject screen)
     {
-        var window = Go("Missions", main).Add<TournamentScript>();
+        var window = screen.Add<TournamentScript>();
         var t = window.transform;
         window.startReward = 1000;
         window.cups = Blanks<Sprite>(7);

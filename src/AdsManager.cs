@@ -132,12 +132,14 @@ public class AdsManager : MonoBehaviour {
                 }
                 TopBarScript.instance.UpdateBarData();
                 loadAdPanel.SetActive(false);
+                StartCoroutine(RemoveTheListener());
             }
             if (adState.Equals("incentivized_result_incomplete"))
             {
                 gs._viewingAd = false;
                 gs.ShowNotification("Couldn't complete incetivized adv.");
                 loadAdPanel.SetActive(false);
+                StartCoroutine(RemoveTheListener());
             }
             if (adState.Equals("show"))
             {

@@ -128,12 +128,13 @@ public class GameSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// The local save is loaded: the loading screen goes and the daily calendar is checked, as
-    /// the server login does.
+    /// The local save is loaded: the loading screen goes, the menus and the bar show the loaded
+    /// player and the daily calendar is checked, as the server login does.
     /// </summary>
     public void HideLoadingScreen()
     {
         loadingAnim.SetTrigger("Loaded");
+        PlayerLogged();
         GameObject.Find("Canvas-TopBar").GetComponent<DailyRewardsSetup>().CheckDailyReward();
     }
 

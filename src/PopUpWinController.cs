@@ -70,8 +70,9 @@ public class PopUpWinController : MonoBehaviour
 
 		for (float step = 0f; step <= 1f; step += _timeStep)
 		{
-			// The second argument is only true once fewer than 100 coins are left to pay.
-			if(remaininCoins < 100)
+			// The second argument, which saves, is true on the last step, when no more than one
+			// step is left to pay.
+			if(remaininCoins <= stepCoins)
 			{
 				MultiplayerParams.Instance.localPlayer.AddCoinsToPlayer(stepCoins, true);
 			}

@@ -118,6 +118,7 @@ public class TournamentController : MonoBehaviour
         else
         {
             tournamentState += 1;
+            won = false;
         }
 
         // Passing the final moves the player on to the next mission; this happens before the

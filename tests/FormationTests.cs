@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using SaveGameFree;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,11 +9,7 @@ public class FormationTests : GameTest
     public void PlayerUnlocksFormationsWithCoinsAndBilletes()
     {
         OpenHome();
-        Get<List<bool>>(Player, "unlockedFormations")[0] = false;
-        var menu = Find<FormationMenuController>();
-        menu.UpdateFormations(); // the formations menu opens
-        var f = menu.FormacionesArray;
-        Assert.True(Player.IsFormationUnlocked(0));
+        var f = Find<FormationMenuController>().FormacionesArray;
         Assert.False(Get<GameObject>(f[0], "buyZone").activeSelf);
         Assert.True(Get<GameObject>(f[3], "buyZone").activeSelf);
         Assert.Equal(4500.ToString("N0"), Get<Text>(f[3], "costText").text);

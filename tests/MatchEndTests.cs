@@ -126,5 +126,8 @@ public class MatchEndTests : MatchTest
         Find<PopUpWinController>().Collect();
         Engine.Run(2);
         Assert.Equal(500 + reward, Player.GetPlayerCoins());
+        World.Fresh(Data); // a restart keeps what was paid
+        OpenHome();
+        Assert.Equal(500 + reward, Player.GetPlayerCoins());
     }
 }

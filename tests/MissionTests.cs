@@ -101,6 +101,8 @@ public class MissionTests : GameTest
         }
         Engine.Run(5);
         Assert.Equal(coins + paid, Player.GetPlayerCoins());
+        OpenHome(5); // back in Home, nothing is paid again
+        Assert.Equal(coins + paid, Player.GetPlayerCoins());
     }
 
     /// <summary>

@@ -48,12 +48,15 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void BilletesSurviveARestart()
+    public void CoinsAndBilletesSurviveARestartAndShowInTheBar()
     {
         OpenHome();
-        Player.AddbilletesToPlayer(7);
+        Player.AddCoinsToPlayer(2500, false);
+        Player.AddbilletesToPlayer(200);
         Restart();
-        Assert.Equal(7, Player.GetPlayerBilletes());
+        Assert.Equal((3000, 200), (Player.GetPlayerCoins(), Player.GetPlayerBilletes()));
+        var bar = TopBarScript.instance;
+        Assert.Equal((3000.ToString("N0"), "200"), (Get<Text>(bar, "coinsText").text, Get<Text>(bar, "moneyText").text));
     }
 
     [Fact]

@@ -61,6 +61,7 @@ public class TournamentTests : GameTest
         }
         var panel = Find<TournamentController>();
         Assert.Equal("Reward", PlayLabel(panel));
+        Assert.Equal((2, "Mission 2"), (Player.GetMission(), Get<Text>(Find<TournamentScript>(), "titleText").text));
         Set(DataSaver.Instance.rate, "date", DateTime.UtcNow.AddDays(-2));
         int coins = Player.GetPlayerCoins();
         panel.PlayButton();
@@ -91,6 +92,24 @@ public class TournamentTests : GameTest
         BackHome();
         Assert.Equal(0, TournamentController.tournamentState);
         Assert.Equal(16, Find<TournamentController>().indicesTorneo.Count);
+        Assert.Equal("START", PlayLabel(Find<TournamentController>()));
+    }
+
+    /// <summary>A won round moves the bracket on once; a later Home start after another match restarts the cup.</summary>
+    [Fact]
+    public void AWinMovesTheBracketOnOnce()
+    {
+        OpenHome();
+        Win(Kickoff());
+        Assert.Equal(1, TournamentController.tournamentState);
+        var home = Find<GameSystem>();
+        home.OpenLocalMatch(0);
+        Engine.Step();
+        home.PlayLocal();
+        Assert.True(Engine.RunUntil(() => In("LocalScene") && Find<GlobalGameManager>().gameHasBegun, 5));
+        Find<GlobalGameManager>().WinGameNow();
+        BackHome();
+        Assert.Equal(0, TournamentController.tournamentState);
         Assert.Equal("START", PlayLabel(Find<TournamentController>()));
     }
 
