@@ -110,8 +110,7 @@ public class AdsRateTests : GameTest
         Assert.False(Get<GameObject>(ui, "rateWindow").activeSelf);
         Assert.Equal(rated, Application.lastOpenedURL == "market://details?id=com.example.tabletopsoccer");
         var date = Get<DateTime>(DataSaver.Instance.rate, "date");
-        World.Fresh(Data);
-        OpenHome();
+        Restart();
         var rate = DataSaver.Instance.rate;
         Assert.Equal((rated, never, date), (Get<bool>(rate, "rated"), Get<bool>(rate, "neverAsk"), Get<DateTime>(rate, "date")));
     }

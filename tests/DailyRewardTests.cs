@@ -16,8 +16,7 @@ public class DailyRewardTests : GameTest
         Call(Player, "SetDailyReward", taken);
         Call(Player, "SetLastDay", DateTime.Now.AddDays(-1).DayOfYear);
         DataSaver.Instance.SavePlayerData();
-        World.Fresh(Data);
-        OpenHome();
+        Restart();
     }
 
     [Fact]
@@ -50,8 +49,7 @@ public class DailyRewardTests : GameTest
     {
         OpenHome();
         Daily.Collect();
-        World.Fresh(Data);
-        OpenHome();
+        Restart();
         Assert.False(Calendar.activeSelf);
         Assert.Equal(600, Player.GetPlayerCoins());
     }

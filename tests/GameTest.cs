@@ -39,6 +39,13 @@ public abstract class GameTest : IDisposable
         Engine.Run(seconds);
     }
 
+    /// <summary>A second run: a fresh world on the same data folder, started as the host does.</summary>
+    protected void Restart()
+    {
+        World.Fresh(Data);
+        OpenHome();
+    }
+
     /// <summary>
     /// A finger on the cap, dragged by pull (world units), held, then lifted, as InputManager reads
     /// touches; aiming runs while the finger is still down.

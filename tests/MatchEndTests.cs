@@ -126,8 +126,7 @@ public class MatchEndTests : MatchTest
         Find<PopUpWinController>().Collect();
         Engine.Run(2);
         Assert.Equal(500 + reward, Player.GetPlayerCoins());
-        World.Fresh(Data); // a restart keeps what was paid
-        OpenHome();
+        Restart(); // what was paid is kept
         Assert.Equal(500 + reward, Player.GetPlayerCoins());
     }
 }

@@ -19,6 +19,12 @@ public abstract class MatchTest : GameTest
     protected static void StartMatch(int mode, Action<LocalWindowSetup> setup = null)
     {
         OpenHome();
+        PlayFromHome(mode, setup);
+    }
+
+    /// <summary>From the Home on screen: the mode's button, the setup window, Play, and on until the clock runs.</summary>
+    protected static void PlayFromHome(int mode, Action<LocalWindowSetup> setup = null)
+    {
         var home = Find<GameSystem>();
         home.OpenLocalMatch(mode);
         Engine.Step();

@@ -44,8 +44,7 @@ public class PackTests : GameTest
 
         var levels = Enumerable.Range(0, Home.Caps).Select(Player.GetChapaLevel).ToArray();
         Assert.Equal(1 + 6, levels.Sum());
-        World.Fresh(Data);
-        OpenHome();
+        Restart();
         Assert.Equal(levels, Enumerable.Range(0, Home.Caps).Select(Player.GetChapaLevel));
     }
 

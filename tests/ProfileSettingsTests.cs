@@ -64,8 +64,7 @@ public class ProfileSettingsTests : GameTest
         ui.gameObject.SetActive(true);
         ui.SwitchSFX();
         ui.SwitchMusic();
-        World.Fresh(Data);
-        OpenHome();
+        Restart();
         var sfx = SFX.Instance.GetComponent<AudioSource>();
         var music = Camera.main.GetComponent<AudioSource>();
         Assert.Equal((true, 0f), (sfx.mute, music.volume));

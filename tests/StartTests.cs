@@ -20,13 +20,6 @@ public class StartTests : GameTest
 
     static NewPlayerSaveData Saved() => Saver.Load<NewPlayerSaveData>("gamesave", PathType.PersistentDataPath);
 
-    /// <summary>A second run: a fresh world on the same data folder.</summary>
-    void Restart()
-    {
-        World.Fresh(Data);
-        OpenHome();
-    }
-
     [Fact]
     public void NewPlayerOpensHome()
     {

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class TournamentTests : GameTest
+public class TournamentTests : MatchTest
 {
     static bool In(string scene) => SceneManager.GetActiveScene().name == scene;
 
@@ -102,12 +102,8 @@ public class TournamentTests : GameTest
         OpenHome();
         Win(Kickoff());
         Assert.Equal(1, TournamentController.tournamentState);
-        var home = Find<GameSystem>();
-        home.OpenLocalMatch(0);
-        Engine.Step();
-        home.PlayLocal();
-        Assert.True(Engine.RunUntil(() => In("LocalScene") && Find<GlobalGameManager>().gameHasBegun, 5));
-        Find<GlobalGameManager>().WinGameNow();
+        PlayFromHome(0);
+        Gm.WinGameNow();
         BackHome();
         Assert.Equal(0, TournamentController.tournamentState);
         Assert.Equal("START", PlayLabel(Find<TournamentController>()));
