@@ -49,7 +49,7 @@ public class GameSystem : MonoBehaviour
 
     /// <summary>
     /// The saver loads once, in the first Home. Back from a match it has loaded already and lifts
-    /// no loading screen, so it is lifted here.
+    /// no loading screen, so it is lifted here; Start shows the loaded player.
     /// </summary>
     private void Awake()
     {
@@ -61,10 +61,15 @@ public class GameSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// A match won against the computer shows its reward popup once.
+    /// Back from a match the save is loaded already, so this Home's menus and bar show the loaded
+    /// player once its objects are awake. A match won against the computer shows its reward popup once.
     /// </summary>
     private void Start()
     {
+        if (DataSaver.Instance != null && DataSaver.Instance.rate != null)
+        {
+            PlayerLogged();
+        }
         if (MultiplayerParams.Instance.GetMatchState() == 1)
         {
             winPopUp.ShowRewardWindow();

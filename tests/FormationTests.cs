@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class FormationTests : GameTest
+public class FormationTests : MatchTest
 {
     [Fact]
     public void PlayerUnlocksFormationsWithCoinsAndBilletes()
@@ -36,5 +36,25 @@ public class FormationTests : GameTest
 
         f[1].Select();
         Assert.Equal(1, Player.GetSelectedFormation());
+    }
+
+    [Fact]
+    public void BackFromAMatchTheMenuShowsWhatThePlayerOwns()
+    {
+        OpenHome();
+        Player.AddCoinsToPlayer(4000);
+        Find<FormationMenuController>().FormacionesArray[3].Action();
+        PlayFromHome(0);
+        Gm.LeaveGameButton();
+        Gm.LeaveGame(true);
+        Assert.True(Engine.RunUntil(() => Scene == "Home", 5));
+        Engine.Run(1);
+
+        var f = Find<FormationMenuController>().FormacionesArray;
+        Assert.False(Get<GameObject>(f[3], "buyZone").activeSelf);
+        Assert.True(Get<GameObject>(f[17], "buyZone").activeSelf);
+        Assert.Equal(600.ToString("N0"), Get<Text>(f[17], "costText").text);
+        f[17].Select();
+        Assert.Equal(3, Player.GetSelectedFormation());
     }
 }
