@@ -47,8 +47,7 @@ public class FormationTests : MatchTest
         PlayFromHome(0);
         Gm.LeaveGameButton();
         Gm.LeaveGame(true);
-        Assert.True(Engine.RunUntil(() => Scene == "Home", 5));
-        Engine.Run(1);
+        BackHome(5);
 
         var f = Find<FormationMenuController>().FormacionesArray;
         Assert.False(Get<GameObject>(f[3], "buyZone").activeSelf);

@@ -33,6 +33,13 @@ public abstract class MatchTest : GameTest
         Assert.True(Engine.RunUntil(() => Scene == "LocalScene" && Gm.timerText.text != "- : --", 5));
     }
 
+    /// <summary>Runs until the match has loaded Home again, then a second for its Start.</summary>
+    protected static void BackHome(float seconds = 15)
+    {
+        Assert.True(Engine.RunUntil(() => Scene == "Home", seconds));
+        Engine.Run(1);
+    }
+
     /// <summary>A finger on the cap, dragged dx along x, lifted after hold seconds.</summary>
     protected static void Flick(GameObject cap, float dx, float hold = 0.4f) => Drag(cap, new Vector3(dx, 0, 0), hold);
 

@@ -28,12 +28,6 @@ public class TournamentTests : MatchTest
         GameObject.FindGameObjectWithTag("ball").SendMessage("OnTriggerEnter", GameObject.Find(goal).GetComponent<Collider>());
     }
 
-    static void BackHome()
-    {
-        Assert.True(Engine.RunUntil(() => In("Home"), 15));
-        Engine.Run(1);
-    }
-
     static void Win(GlobalGameManager gm)
     {
         Goal(gm, "OpponentGoal");
