@@ -6,16 +6,6 @@ using SimpleJSON;
 using UnityEngine.SceneManagement;
 
 public class DataBaseManager : MonoBehaviour {
-    /////DB Attributes
-    [Space]
-    [Tooltip("Data base location, name and credentials to access it")]
-    [SerializeField]
-    private string db_host; 
-    [SerializeField]
-    private string db_user, 
-        db_password, 
-        db_name;
-
     private static DataBaseManager instance = null;
 
     public static DataBaseManager Instance
@@ -98,10 +88,6 @@ public class DataBaseManager : MonoBehaviour {
     public void CreateUser(string unique_id)
     {
         WWWForm form = new WWWForm();
-        form.AddField("db_host", db_host);
-        form.AddField("db_username", db_user);
-        form.AddField("db_password", db_password);
-        form.AddField("db_name", db_name);
         form.AddField("unique_id", unique_id);
 
         WWW request = new WWW(server_url + folder + createUserIDPHP, form);
@@ -113,10 +99,6 @@ public class DataBaseManager : MonoBehaviour {
     private void LinkFBUser(string id, string facebook_id)
     {
         WWWForm form = new WWWForm();
-        form.AddField("db_host", db_host);
-        form.AddField("db_username", db_user);
-        form.AddField("db_password", db_password);
-        form.AddField("db_name", db_name);
         form.AddField("id", id);
         form.AddField("facebook_id", facebook_id);
 
@@ -129,10 +111,6 @@ public class DataBaseManager : MonoBehaviour {
     public void GetUser(string unique_id)
     {
         WWWForm form = new WWWForm();
-        form.AddField("db_host", db_host);
-        form.AddField("db_username", db_user);
-        form.AddField("db_password", db_password);
-        form.AddField("db_name", db_name);
         form.AddField("unique_id", unique_id);
 
         WWW request = new WWW(server_url + folder + getUserIDPHP, form);
@@ -144,10 +122,6 @@ public class DataBaseManager : MonoBehaviour {
     public void GetFBUser(string fb_id)
     {
         WWWForm form = new WWWForm();
-        form.AddField("db_host", db_host);
-        form.AddField("db_username", db_user);
-        form.AddField("db_password", db_password);
-        form.AddField("db_name", db_name);
         form.AddField("unique_id", fb_id);
 
         WWW request = new WWW(server_url + folder + getUserIDPHP, form);
@@ -162,10 +136,6 @@ public class DataBaseManager : MonoBehaviour {
     private void CreateUserData(string text)
     {
         WWWForm form = new WWWForm();
-        form.AddField("db_host", db_host);
-        form.AddField("db_username", db_user);
-        form.AddField("db_password", db_password);
-        form.AddField("db_name", db_name);
         form.AddField("id", MultiplayerParams.Instance.localPlayer.GetDBIndex().ToString());
         form.AddField("name", "Guest" + MultiplayerParams.Instance.localPlayer.GetDBIndex());
 
@@ -178,10 +148,6 @@ public class DataBaseManager : MonoBehaviour {
     public void SetChapasData()
     {
         WWWForm form = new WWWForm();
-        form.AddField("db_host", db_host);
-        form.AddField("db_username", db_user);
-        form.AddField("db_password", db_password);
-        form.AddField("db_name", db_name);
         form.AddField("id", MultiplayerParams.Instance.localPlayer.GetDBIndex().ToString());
         form.AddField("maxchapas", 40);
 
@@ -201,10 +167,6 @@ public class DataBaseManager : MonoBehaviour {
     public void SetFormationsData()
     {
         WWWForm form = new WWWForm();
-        form.AddField("db_host", db_host);
-        form.AddField("db_username", db_user);
-        form.AddField("db_password", db_password);
-        form.AddField("db_name", db_name);
         form.AddField("id", MultiplayerParams.Instance.localPlayer.GetDBIndex().ToString());
 
         string formationsJson;
@@ -223,10 +185,6 @@ public class DataBaseManager : MonoBehaviour {
     public void UpdateUserName()
     {
         WWWForm form = new WWWForm();
-        form.AddField("db_host", db_host);
-        form.AddField("db_username", db_user);
-        form.AddField("db_password", db_password);
-        form.AddField("db_name", db_name);
         form.AddField("id", MultiplayerParams.Instance.localPlayer.GetDBIndex().ToString());
         form.AddField("name", MultiplayerParams.Instance.localPlayer.GetPlayerName());
 
@@ -239,10 +197,6 @@ public class DataBaseManager : MonoBehaviour {
     private void GetUserData()
     {
         WWWForm form = new WWWForm();
-        form.AddField("db_host", db_host);
-        form.AddField("db_username", db_user);
-        form.AddField("db_password", db_password);
-        form.AddField("db_name", db_name);
         form.AddField("id", MultiplayerParams.Instance.localPlayer.GetDBIndex().ToString());
 
         WWW request = new WWW(server_url + folder + getUserDataPHP, form);
@@ -254,10 +208,6 @@ public class DataBaseManager : MonoBehaviour {
     private void GetUserChapas()
     {
         WWWForm form = new WWWForm();
-        form.AddField("db_host", db_host);
-        form.AddField("db_username", db_user);
-        form.AddField("db_password", db_password);
-        form.AddField("db_name", db_name);
         form.AddField("id", MultiplayerParams.Instance.localPlayer.GetDBIndex().ToString());
 
         WWW request = new WWW(server_url + folder + getUserChapasPHP, form);
@@ -269,10 +219,6 @@ public class DataBaseManager : MonoBehaviour {
     private void GetUserFormations()
     {
         WWWForm form = new WWWForm();
-        form.AddField("db_host", db_host);
-        form.AddField("db_username", db_user);
-        form.AddField("db_password", db_password);
-        form.AddField("db_name", db_name);
         form.AddField("id", MultiplayerParams.Instance.localPlayer.GetDBIndex().ToString());
 
         WWW request = new WWW(server_url + folder + getUserFormationsPHP, form);
@@ -284,10 +230,6 @@ public class DataBaseManager : MonoBehaviour {
     public void UpdateUserCurrency()
     {
         WWWForm form = new WWWForm();
-        form.AddField("db_host", db_host);
-        form.AddField("db_username", db_user);
-        form.AddField("db_password", db_password);
-        form.AddField("db_name", db_name);
         form.AddField("id", MultiplayerParams.Instance.localPlayer.GetDBIndex());
         form.AddField("coins", MultiplayerParams.Instance.localPlayer.GetPlayerCoins());
         form.AddField("billetes", MultiplayerParams.Instance.localPlayer.GetPlayerBilletes());
@@ -302,10 +244,6 @@ public class DataBaseManager : MonoBehaviour {
     {
         var player = MultiplayerParams.Instance.localPlayer;
         WWWForm form = new WWWForm();
-        form.AddField("db_host", db_host);
-        form.AddField("db_username", db_user);
-        form.AddField("db_password", db_password);
-        form.AddField("db_name", db_name);
         form.AddField("id", player.GetDBIndex());
         form.AddField("mission", player.GetMission());
 
@@ -320,10 +258,6 @@ public class DataBaseManager : MonoBehaviour {
         var player = MultiplayerParams.Instance.localPlayer;
 
         WWWForm form = new WWWForm();
-        form.AddField("db_host", db_host);
-        form.AddField("db_username", db_user);
-        form.AddField("db_password", db_password);
-        form.AddField("db_name", db_name);
         form.AddField("id", player.GetDBIndex());
         form.AddField("coins", player.GetPlayerCoins());
         form.AddField("wongames", player.GetWonGames());
@@ -339,10 +273,6 @@ public class DataBaseManager : MonoBehaviour {
     public void DeleteUser(string unique_id)
     {
         WWWForm form = new WWWForm();
-        form.AddField("db_host", db_host);
-        form.AddField("db_username", db_user);
-        form.AddField("db_password", db_password);
-        form.AddField("db_name", db_name);
         form.AddField("unique_id", unique_id);
 
         WWW request = new WWW(server_url + folder + deleteUserIDPHP, form);
@@ -355,7 +285,10 @@ public class DataBaseManager : MonoBehaviour {
     #region RequestAnswers
     IEnumerator WaitForDBAnswer(WWW request)
     {
+        // Each answer is handled as the request it belongs to, even if another started meanwhile.
+        TypeOfRequest type = currentRequest;
         yield return request;
+        currentRequest = type;
         Debug.Log(currentRequest.ToString() + ": " + request.text);
         Debug.Log(currentRequest.ToString() + ": " + request.error);
         if (request.error == null)
@@ -374,6 +307,7 @@ public class DataBaseManager : MonoBehaviour {
         {
             SendFailOperation(request.error);
         }
+        request.Dispose();
     }
     
     private void SendSuccessOperation(string text)
@@ -418,7 +352,7 @@ public class DataBaseManager : MonoBehaviour {
                     TopBarScript.instance.UpdateBarData();
                 } else
                 {
-                    //error base String
+                    SendFailOperation(text);
                 }
                 break;
             case TypeOfRequest.SET_FBID:
@@ -562,14 +496,18 @@ public class DataBaseManager : MonoBehaviour {
                 break;
             case TypeOfRequest.SET_USERDATA:
                 Debug.Log("error creating userdata");
+                _initializingUser = false;
+                gs.FailOnConnect();
                 break;
             case TypeOfRequest.GET_CHAPAS:
-                break;
             case TypeOfRequest.SET_CHAPAS:
-                break;
             case TypeOfRequest.GET_FORMATIONS:
-                break;
             case TypeOfRequest.SET_FORMATIONS:
+                if (_initializingUser)
+                {
+                    _initializingUser = false;
+                    gs.FailOnConnect();
+                }
                 break;
             case TypeOfRequest.DEL_ID:
                 gs.FailOnConnect();

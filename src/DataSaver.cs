@@ -653,12 +653,13 @@ public class PlayerData
     }
 
     /// <summary>
-    /// The keys must be below the current list length, or the indexer throws.
+    /// The list grows to hold keys past its current length.
     /// </summary>
     internal void SetChapasUnlocked(IntIntDictionary chapas)
     {
         foreach (KeyValuePair<int, int> chapa in chapas)
         {
+            while (this.levelChapas.Count <= chapa.Key) this.levelChapas.Add(0);
             this.levelChapas[chapa.Key] = chapa.Value;
         }
     }

@@ -22,6 +22,7 @@ public class AccountTests : ServerTest
         loading.triggers.Clear();
 
         Db.GetUser("phone-1");
+        Db.UpdateUserCurrency();   // started before the login's first answer
         Until(() => Player.IsFormationUnlocked(5));
 
         Assert.Equal(("Ana", 1234, 7, 1), (Player.GetPlayerName(), Player.coins, Player.billetes, Player.id));
@@ -81,12 +82,19 @@ public class AccountTests : ServerTest
         Until(() => Player.IsFormationUnlocked(23));
         Assert.Equal(("Bea", 321, 4, 2, 6, 11, 3), (Player.GetPlayerName(), Player.coins, Player.billetes, Player.wongames, Player.totalgames, Player.goals, Player.mission));
         Assert.Equal((1, 2, 1, true, false), (Player.GetChapaLevel(0), Player.GetChapaLevel(3), Player.GetChapaLevel(20), Player.IsFormationUnlocked(7), Player.IsFormationUnlocked(2)));
+        Assert.DoesNotContain(server.FieldsSeen, field => field.StartsWith("db_"));   // no database credentials travel
     }
 
     [Fact]
     public void ServerDownEndsInTheConnectionError()
     {
+        Post("CreateUserID.php", "unique_id", "phone-3");
+        Post("CreateUserData.php", "id", "1", "name", "Cris");
         OpenHomeOnServer();
+        server.Failing.Add("GetUserChapas.php");
+        Db.GetUser("phone-3");   // the login fails half way
+        Until(() => ErrorShown);
+        Get<GameObject>(Find<GameSystem>(), "connectionErrorWindow").SetActive(false);
         server.Stop();
         SystemInfo.deviceUniqueIdentifier = "phone-3";
 

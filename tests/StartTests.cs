@@ -57,11 +57,12 @@ public class StartTests : GameTest
     {
         var old = new PlayerSaveData("Veteran") { money = 1234, mission = 7 };
         old.SetListaChapas(new List<int> { 2, 0, 0, 4 });
+        old.chapas.Add(20, 3);   // past a new player's 15 caps
         old.SetListaFormations(new List<bool> { true, true, false, true });
         Saver.Save(old, "GEIMSEIF", PathType.PersistentDataPath);
         OpenHome();
         Assert.Equal(("Veteran", 1234, 4, 7), (Player.GetPlayerName(), Player.GetPlayerCoins(), Player.GetChapaLevel(3), Player.mission));
-        Assert.True(Player.IsFormationUnlocked(3));
+        Assert.True(Player.IsFormationUnlocked(3) && Player.GetChapaLevel(20) == 3);
         Assert.False(File.Exists(Path.Combine(Data, "GEIMSEIF")));
         Assert.Equal(("Veteran", 1234), (Saved().playerName, Saved().money));
     }

@@ -1,5 +1,5 @@
 // Stands in for the game's web server (the PHP endpoints DataBaseManager posts its forms to):
-// a plain HTTP listener on 127.0.0.1 with in-memory tables. The db_* form fields are ignored.
+// a plain HTTP listener on 127.0.0.1 with in-memory tables.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,6 +20,9 @@ namespace GameServer
         readonly Dictionary<int, string> formations = new Dictionary<int, string>();    // id -> formationsJSON
         int lastId;
         HttpListener listener;
+
+        /// <summary>For tests: endpoints that answer "FAIL", as on a database error, and the form field names posted so far.</summary>
+        public readonly HashSet<string> Failing = new HashSet<string>(), FieldsSeen = new HashSet<string>();
 
         static readonly HashSet<string> endpoints = new HashSet<string> { "CreateUserID.php", "GetUserID.php",
             "DeleteUserID.php", "CreateUserData.php", "GetUserData.php", "SetUserChapas.php", "GetUserChapas.php",
@@ -60,7 +63,12 @@ namespace GameServer
                 catch (Exception) { return; }
                 string answer;
                 lock (ids)
-                    answer = Answer(Path.GetFileName(context.Request.Url.AbsolutePath), ReadForm(context.Request));
+                {
+                    var form = ReadForm(context.Request);
+                    string endpoint = Path.GetFileName(context.Request.Url.AbsolutePath);
+                    FieldsSeen.UnionWith(form.Keys);
+                    answer = Failing.Contains(endpoint) ? "FAIL" : Answer(endpoint, form);
+                }
                 byte[] body = Encoding.UTF8.GetBytes(answer ?? "");
                 context.Response.StatusCode = answer == null ? 404 : 200;
                 context.Response.ContentType = "text/plain; charset=utf-8";

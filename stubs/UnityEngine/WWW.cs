@@ -14,7 +14,7 @@ namespace UnityEngine
         public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
     }
 
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient();
         volatile bool done;
@@ -42,5 +42,6 @@ namespace UnityEngine
         public string text => done ? _text : "";
         public string error => done ? _error : null;   // null when the request succeeded
         public override bool keepWaiting => !done;
+        public void Dispose() { }   // nothing native to release here
     }
 }
