@@ -28,7 +28,7 @@ public class ButtonScaler : MonoBehaviour {
                     // A newly selected button resets the previous one to unit scale at once.
                     if (currSelected != null && LastSelected != null)
                     {
-                        if (LastSelected != currSelected)
+                        if (EventSystem.current.currentSelectedGameObject != null && LastSelected != EventSystem.current.currentSelectedGameObject.transform)
                         {
                             LastSelected.localScale = Vector3.one;
                         }

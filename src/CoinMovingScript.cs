@@ -29,6 +29,7 @@ public class CoinMovingScript : MonoBehaviour {
         // Measured once when enabled; moving the ends later does not change the arrival threshold.
         startDist = Vector3.Distance(StartObject.position, Target.position);
         timeActive = Time.time;
+        cantReset = false;
         if (!Reversed)
         {
             startPos = StartObject.position;
@@ -54,8 +55,7 @@ public class CoinMovingScript : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
-        // Once set, cantReset is never cleared here, so re-enabling the object ends it at its
-        // first arrival.
+        // Once set, cantReset holds until the object is enabled again.
         if (Time.time - timeActive >= maxTimeActive) {
             cantReset = true;
         }

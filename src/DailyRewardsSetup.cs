@@ -130,6 +130,7 @@ public class DailyRewardsSetup : MonoBehaviour {
                 offers[day].SetActive(true);
             }
             else {
+                weekendOffer.transform.parent.gameObject.SetActive(true);
                 weekendOffer.SetActive(true);
             }
         }

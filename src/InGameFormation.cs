@@ -42,9 +42,8 @@ public class InGameFormation : MonoBehaviour
 		{
 			if(formationIndex == 0 )
 			{
-				// This only sets the parameter, not the field, so formation 0 gets its buy zone
-				// hidden and is made clickable but keeps the locked field.
-				unlocked = true;
+				// Formation 0 is never locked: its buy zone is hidden below and Select selects it.
+				this.unlocked = unlocked = true;
 			}
 			
 			buyZone.SetActive(true);

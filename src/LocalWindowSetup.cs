@@ -94,6 +94,12 @@ public class LocalWindowSetup : MonoBehaviour
             // calls below move it onto the first unlocked entry from there.
             currFormationP2 = MultiplayerParams.Instance.localPlayer.GetSelectedFormation() - 1;
             currLocalChapaP2 = MultiplayerParams.Instance.localPlayer.GetSelectedChapa() - 1;
+            // The first enable comes before Start, so cap 0 is unlocked here too, or the search
+            // below finds no unlocked cap.
+            if (MultiplayerParams.Instance.localPlayer.GetChapaLevel(0) == 0)
+            {
+                MultiplayerParams.Instance.localPlayer.LevelUpChapa(0);
+            }
             SetOpponentButtons(true);
 
             NextChapa(false);

@@ -57,13 +57,14 @@ public class ObjectShake : MonoBehaviour
     }
 
     /// <summary>
-    /// The current position is taken as the rest point, so calling this again mid-shake stores an
-    /// already displaced position.
+    /// The current position is taken as the rest point, unless a shake is still running, whose rest
+    /// point is kept.
     /// </summary>
     public void ShakeThing(float duration)
     {
         shakeDuration = duration;
-        originalPos = camTransform.localPosition;
+        if (!_isActive)
+            originalPos = camTransform.localPosition;
         _isActive = true;
     }
 }

@@ -199,7 +199,7 @@ public class SobreOpeningManager : MonoBehaviour {
         }
 
         envelope.sprite = _bodyParts[SobresPorAbrir[0]];
-        topPart.sprite = _topParts[SobresPorAbrir[0] / 3];
+        topPart.sprite = _topParts[SobresPorAbrir[0] / 3 * 4];
         
        isOpening = true;
         _controller.SetTrigger("Sobre");

@@ -87,9 +87,9 @@ public class TournamentController : MonoBehaviour
         randomArray = new int[16];
 
         var mission = MultiplayerParams.Instance.localPlayer.GetMission();
-        // Cup tier is mission / 10 + 1, capped at 6; for example mission 25 gives tier 3 and
-        // cups[2].
-        var upgrade = mission / 10;
+        // Cup tier is (mission - 1) / 10 + 1, capped at 6; for example mission 25 gives tier 3 and
+        // cups[2], and mission 10 tier 1.
+        var upgrade = (mission - 1) / 10;
         upgrade++;
 
         if(upgrade > 6)
@@ -282,8 +282,8 @@ public class TournamentController : MonoBehaviour
     }
 
     /// <summary>
-    /// Pays the reward in five equal parts, 0.2 s apart, counting the label down; with integer
-    /// division a reward of 1,003 pays 200 five times.
+    /// Pays the reward in five parts, 0.2 s apart, counting the label down; the last part takes
+    /// what integer division leaves, so a reward of 1,003 pays 200 four times and then 203.
     /// </summary>
     IEnumerator WaitForCoin()
     {
@@ -294,10 +294,11 @@ public class TournamentController : MonoBehaviour
             yield return new WaitForSeconds(0.2f);
             P1Pool[i].gameObject.SetActive(true); 
 
-            MultiplayerParams.Instance.localPlayer.AddCoinsToPlayer(currReward / 5, true);
+            int part = i < 4 ? currReward / 5 : localRew;
+            MultiplayerParams.Instance.localPlayer.AddCoinsToPlayer(part, true);
 
 
-            localRew -= (currReward / 5);
+            localRew -= part;
             rewardText.text = localRew.ToString("N0");
         }
 

@@ -226,6 +226,10 @@ public class TournamentScript : MonoBehaviour
             }
         }
 
+        // The reward is paid, so the window moves on to the next mission even when the coin pool
+        // is still showing, and the collect buttons stay off.
+        missionDone = false;
+        SetupData();
         UpdateWindow();
 
         yield return new WaitForEndOfFrame();
@@ -254,7 +258,8 @@ public class TournamentScript : MonoBehaviour
     //Calcula la recompensa en base a la mision actual.
     public int GetChallengeReward()
     {
-        currCup = (progress / 10);
+        // The cup of the mission the window shows: ten to a cup, missions 1 to 10 in cup 0.
+        currCup = ((progress - (missionDone ? 2 : 1)) / 10);
 
         if (currCup > 6)
             currCup = 6;
@@ -292,15 +297,14 @@ public class TournamentScript : MonoBehaviour
             dots[CompletedMissions].transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
             dots[CompletedMissions].gameObject.AddComponent<ScaleAnimator>();
 
-            // Switches off the pulsing on the previous mission's dot. With currCup = progress/10
-            // this index is 10 - CompletedMissions for the first mission of a cup and 0 otherwise,
-            // so dots needs eleven entries.
-            if (dots[Mathf.Abs((progress - 1) - (currCup) * 10 - 1)].gameObject.GetComponent<ScaleAnimator>() != null)
+            // Switches off the pulsing on the previous mission's dot, the last dot for the first
+            // mission of a cup.
+            if (dots[(CompletedMissions + 9) % 10].gameObject.GetComponent<ScaleAnimator>() != null)
             {
-                dots[Mathf.Abs((progress - 1) - (currCup) * 10 - 1)].gameObject.GetComponent<ScaleAnimator>().enabled = false;
+                dots[(CompletedMissions + 9) % 10].gameObject.GetComponent<ScaleAnimator>().enabled = false;
             }
 
-            dots[Mathf.Abs((progress - 1) - (currCup) * 10 - 1)].transform.localScale = Vector3.one;
+            dots[(CompletedMissions + 9) % 10].transform.localScale = Vector3.one;
 
             TrophyImg.sprite = cups[currCup];
         }

@@ -102,6 +102,8 @@ public class TutorialSetups : MonoBehaviour
 			{
 				windows[8].SetActive(false);
 				buttsToDisable[3].interactable = true;
+				buttsToDisable[0].interactable = buttsToDisable[2].interactable = true;
+				scrolz[0].enabled = scrolz[1].enabled = true;
 				// Step 11 marks the tutorial as finished for MultiplayerParams.
 				MultiplayerParams.Instance.TutorialDone();
 			}
@@ -142,7 +144,7 @@ public class TutorialSetups : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Hides every window, unlocks every button and sets the state to -1; it returns the step the
+	/// Hides every window, unlocks every button and scroll and sets the state to -1; it returns the step the
 	/// player had reached.
 	/// </summary>
 	public int DeactivateTutorial()
@@ -158,6 +160,7 @@ public class TutorialSetups : MonoBehaviour
 
 			buttsToDisable[i].interactable = true;
 		}
+		scrolz[0].enabled = scrolz[1].enabled = true;
 
 		tutorialOn = false;
 		

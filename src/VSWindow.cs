@@ -108,6 +108,8 @@ public class VSWindow : MonoBehaviour {
 	}
 
 	void OnDisable(){
+		// OnEnable starts the search dots again.
+		CancelInvoke ("RandomDotOn");
 		if (mainAudioSource != null) {
 			mainAudioSource.clip = mainMusic;
 			mainAudioSource.Play ();
@@ -152,7 +154,7 @@ public class VSWindow : MonoBehaviour {
 					if (joinedGold >= PlayersGold*0.5f && joinedGold < PlayersGold*0.75f)
 						GoldZone.sprite = CoinsStates [2];
 
-					if (joinedGold >= PlayersGold)
+					if (joinedGold >= PlayersGold*0.75f)
 						GoldZone.sprite = CoinsStates [3];		
 				}
 
@@ -197,7 +199,9 @@ public class VSWindow : MonoBehaviour {
 
 	public void UpdateWindow(){
 		if (step == 0) {
-			// WaitForPlayers calls back after 0.8s, when step is 1, to reveal the coins.
+			// WaitForPlayers calls back after 0.8s, when step is 1, to reveal the coins. The rival
+			// is found, so the search dots stop.
+			CancelInvoke ("RandomDotOn");
 			StartCoroutine (WaitForPlayers ());
 			this.transform.parent.gameObject.GetComponent<Animator> ().SetTrigger ("Online2");
 		} else if (step == 1) {

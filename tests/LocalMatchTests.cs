@@ -60,6 +60,16 @@ public class LocalMatchTests : MatchTest
         Assert.True(GlobalGameManager.playersTurn);
     }
 
+    /// <summary>Progress deleted, no cap is unlocked: the friend's side takes cap 0 like the player's.</summary>
+    [Fact]
+    public void FriendMatchAfterProgressDeleted()
+    {
+        OpenHome();
+        DataSaver.Instance.DeleteSaveData();
+        PlayFromHome(1);
+        Assert.Equal((1, 0, 0), (Player.GetChapaLevel(0), Player.GetSelectedChapa(), MultiplayerParams.Instance.GetOpponentChapa()));
+    }
+
     [Fact]
     public void FormationMenuAndCheatPanel()
     {

@@ -66,6 +66,8 @@ public class MissionTests : GameTest
         Assert.Equal(2, Player.GetMission());
         Assert.Equal("Mission 1 (Completed)", Text(Screen, "titleText"));
         Screen.CollectCoins();
+        Assert.True(Engine.RunUntil(() => Player.GetPlayerCoins() == 1000, 2));
+        Assert.False(Get<Button>(Screen, "collectButton").interactable);   // paid: not again while the coins fly
         Engine.Run(4);
         Assert.Equal(1000, Player.GetPlayerCoins());
         Assert.Equal("Mission 2", Text(Screen, "titleText"));
@@ -76,8 +78,8 @@ public class MissionTests : GameTest
     }
 
     /// <summary>
-    /// Back from mission N won, the screen pays 500 + 250 for each ten missions (counted from the
-    /// next mission); x2 pays twice after the rewarded ad is watched, nothing when it is not.
+    /// Back from mission N won, the screen pays 500 + 250 for each cup of ten missions before N's;
+    /// x2 pays twice after the rewarded ad is watched, nothing when it is not.
     /// </summary>
     [Theory]
     [InlineData(1, "once", 500)]
