@@ -224,7 +224,7 @@ public static class Home
             pos.Add(new TournamentScript.ChapasPos { x = -2, y = m % 2 == 0 ? 0 : -3 });
             missions[m] = new TournamentScript.MissionChapas { maxShots = 3 + m % 3, myChapas = mine, ChapaPos = pos.ToArray() };
         }
-        window.Set("ChapasData", missions).Set("dots", t.Children<Image>(11, "Dot")).Set("Pool", t.Children<Image>(5, "Coin", false))
+        window.Set("ChapasData", missions).Set("dots", t.Children<Image>(10, "Dot")).Set("Pool", t.Children<Image>(5, "Coin", false))
             .Set("playButton", Btn(t, "Play")).Set("collectButton", Btn(t, "Collect")).Set("x2CollectButton", Btn(t, "CollectX2"));
     }
 
