@@ -76,11 +76,15 @@ public class ArrowRotation : Photon.PunBehaviour
         currentOffset += new Vector2(Time.deltaTime * offsetSpeed * intensity, 0f);
         planeMat.SetTextureOffset("_MainTex", currentOffset);
 
-        // colorGradient returns a copy, so writing to its alphaKeys does not change the line.
-        for (int i = 0; i < prolongacion.colorGradient.alphaKeys.Length; i++)
+        // colorGradient and its alphaKeys are copies, so the changed keys are set back on the line.
+        Gradient gradient = prolongacion.colorGradient;
+        GradientAlphaKey[] alphaKeys = gradient.alphaKeys;
+        for (int i = 0; i < alphaKeys.Length; i++)
         {
-            prolongacion.colorGradient.alphaKeys[i] = new GradientAlphaKey(intensity / (minIntensity * 2), 0f);
+            alphaKeys[i] = new GradientAlphaKey(intensity / (minIntensity * 2), 0f);
         }
+        gradient.alphaKeys = alphaKeys;
+        prolongacion.colorGradient = gradient;
 
         prolongacion.transform.localPosition = new Vector3(spriteRenderer.size.x + 0.25f, 0f, 0f);
 
@@ -130,10 +134,14 @@ public class ArrowRotation : Photon.PunBehaviour
         currentOffset += new Vector2(Time.deltaTime * offsetSpeed * intensity, 0f);
         planeMat.SetTextureOffset("_MainTex", currentOffset);
 
-        for (int i = 0; i < prolongacion.colorGradient.alphaKeys.Length; i++)
+        Gradient gradient = prolongacion.colorGradient;
+        GradientAlphaKey[] alphaKeys = gradient.alphaKeys;
+        for (int i = 0; i < alphaKeys.Length; i++)
         {
-            prolongacion.colorGradient.alphaKeys[i] = new GradientAlphaKey(intensity / (minIntensity * 2), 0f);
+            alphaKeys[i] = new GradientAlphaKey(intensity / (minIntensity * 2), 0f);
         }
+        gradient.alphaKeys = alphaKeys;
+        prolongacion.colorGradient = gradient;
 
         prolongacion.transform.localPosition = new Vector3(spriteRenderer.size.x + 0.25f, 0f, 0f);
 

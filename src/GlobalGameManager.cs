@@ -197,7 +197,7 @@ public class GlobalGameManager : MonoBehaviour
         {
             goalLimit = 5;
         }
-        if (gameMode == 2)
+        if (MultiplayerParams.Instance.GetGameMode() == 2)
         {
             goalLimit = 2;
         }
@@ -379,6 +379,7 @@ public class GlobalGameManager : MonoBehaviour
 
 		if (gameHasBegun && gameMode != 4 && gameMode != 5) {
 			if (Time.time - initMatchTime >= timeLimit) {
+                gameIsFinished = true;
                 StartCoroutine(manageGameFinishState());
                 SetTimerText();
                 return;
@@ -607,7 +608,7 @@ public class GlobalGameManager : MonoBehaviour
 
     public IEnumerator managePostGoal(string _goalBy)
     {
-        if (!goalHappened)
+        if (!goalHappened && !gameIsFinished)
         {
             if (!_foulAvailable) {
 				SFX.Instance.PlaySound(SFX.SoundType.GOAL);

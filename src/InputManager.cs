@@ -102,8 +102,8 @@ public class InputManager : MonoBehaviour {
                 // instead of firing it.
                 if (Time.time - initDragging >= minDraggingTime) {
                     currentChapa.TouchUp();
-                    _inverseDir = false;
                 }
+                _inverseDir = false;
                 arrow.DeactivateArrow();
                 currentChapa = null;
             }
@@ -115,8 +115,8 @@ public class InputManager : MonoBehaviour {
                 currentChapa.ManageAura(true);
                 if (Time.time - initDragging >= minDraggingTime) {
                     currentChapa.TouchUp();
-                    _inverseDir = false;
                 }
+                _inverseDir = false;
                 arrow.DeactivateArrow();
                 currentChapa = null;
             }
@@ -132,8 +132,8 @@ public class InputManager : MonoBehaviour {
 
         Vector3 pos = new Vector3(Input.touches[touchN].position.x, Input.touches[touchN].position.y, 10f);
 
-        // Once mirroring starts, _inverseDir stays set until a shot fires or ResetShot runs, so
-        // lifting the second finger keeps aiming mirrored.
+        // Once mirroring starts, _inverseDir stays set until the last finger lifts or ResetShot
+        // runs, so lifting the second finger keeps aiming mirrored.
         if (touchN != 0 && currentChapa != null) {
             _inverseDir = true;
             Vector3 chapaTouchPos = cam.WorldToScreenPoint(currentChapa.transform.position);

@@ -52,6 +52,7 @@ public class MultiplayerLevelManager : Photon.PunBehaviour
             }
             else
             {
+                _counting = false;
                 ui.GameHasBegun();
                 GlobalGameManager.canBeginGame = true;
             }

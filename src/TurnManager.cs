@@ -100,8 +100,8 @@ public class TurnManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// The 2 s delay gives the shot time to build up speed before the stillness test. Velocities
-    /// are summed as vectors, so opposite movements can cancel out.
+    /// The 2 s delay gives the shot time to build up speed before the stillness test. Speeds are
+    /// summed along one axis, so opposite movements cannot cancel out.
     /// </summary>
     IEnumerator CheckSceneVelocity()
     {
@@ -116,7 +116,7 @@ public class TurnManager : MonoBehaviour {
             {
                 for (int i = 0; i < rbs.Count; i++)
                 {
-                    totalSceneVelocity += rbs[i].velocity;
+                    totalSceneVelocity += Vector3.right * rbs[i].velocity.magnitude;
                 }
 
                 // Below about 0.045 units/s of combined speed the scene counts as still. Only the

@@ -18,7 +18,7 @@ public class TutorialManager {
     /// </summary>
     public void SetUpTutorial () {
         tutorialStep = 0;
-        intentosFase1 = intentosFase2 = intentosFase3 = 0;
+        intentosFase1 = intentosFase2 = intentosFase3 = intentosFase4 = 0;
         MultiplayerParams.Instance.SetGameMode (5);
         cg = GameObject.Find ("TutorialCanvas").GetComponent<CanvasGroup> ();
         tutoAnim = GameObject.Find ("TutorialCanvas").GetComponent<Animator> ();

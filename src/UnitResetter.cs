@@ -31,9 +31,9 @@ public class UnitResetter : MonoBehaviour {
 
         Vector3 point = new Vector3(pos.x, pos.y, 0f);
         RaycastHit camCast;
-        // The cast runs from the camera toward the point. Any hit draws again, so with no clear
-        // spot the recursion never ends.
-        if (Physics.SphereCast(camPos, radius, point - camPos, out camCast)) {
+        // The cast runs from the camera and stops at the point, so only something in front of the
+        // point draws again; with no clear spot the recursion never ends.
+        if (Physics.SphereCast(camPos, radius, point - camPos, out camCast, (point - camPos).magnitude)) {
             Debug.Log("COLLISION CON: " + camCast.collider.gameObject.name);
             return GetRandomPoint(fromPlayer, radius);
 

@@ -42,10 +42,10 @@ public class UnitStatLoader : MonoBehaviour {
         originalMass = _rb.mass;
         originalDrag = _rb.drag;
 
-        // Online, the master client always loads P1 stats and the other client P2 stats. Offline,
-        // the tag picks the side.
+        // Online, the master's caps load P1 stats and the other client's caps P2 stats on both
+        // clients. Offline, the tag picks the side.
         if (_isMultiplayer) {
-            if (PhotonNetwork.isMasterClient) {
+            if (tag == "MasterPlayer") {
                 stats = MultiplayerParams.Instance.GetChapaP1();
             }
             else {

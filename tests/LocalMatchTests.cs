@@ -130,6 +130,25 @@ public class LocalMatchTests : MatchTest
     }
 
     [Fact]
+    public void ACancelledTwoFingerAimLeavesTheNextDragPlain()
+    {
+        StartMatch(0);
+        var cap = PlayerAI.playerTeam[2];
+        Vector2 at = Camera.main.WorldToScreenPoint(cap.transform.position);
+        Drag(cap, Vector3.zero, 0.05f, () =>              // a second finger on the left, both lifted before 0.25 s
+        {
+            Input.SetTouches(at, Camera.main.WorldToScreenPoint(cap.transform.position - Vector3.right));
+            Input.SetButton("Fire2", true);
+            Engine.Step();
+            Input.SetButton("Fire2", false);
+            Engine.Step();
+        });
+        Assert.Equal(Vector3.zero, Velocity(cap));
+        Flick(cap, -1f);
+        Assert.True(Velocity(cap).x > 0);
+    }
+
+    [Fact]
     public void TurnPassesOnceStillAndACapInAGoalGoesBack()
     {
         StartMatch(0);

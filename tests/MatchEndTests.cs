@@ -88,9 +88,11 @@ public class MatchEndTests : MatchTest
         Assert.Equal("VICTORY", Result);
     }
 
-    /// <summary>P: a counted goal for player one, C: for the other side, W: the cheat, L: leaving from the pause panel.</summary>
+    /// <summary>P: a counted goal for player one, C: for the other side, W: the cheat, L: leaving from the pause panel,
+    /// T: the clock runs out, B: the ball then rolls into player one's goal.</summary>
     [Theory]
     [InlineData(0, "CC", "DEFEAT", 250, 2)]
+    [InlineData(0, "CTB", "DEFEAT", 250, 2)]   // a goal after time counts for nothing
     [InlineData(0, "", "DRAW", 500, 0)]        // on time
     [InlineData(0, "W", "VICTORY", 500, 1)]
     [InlineData(0, "L", "", 500, 0)]
@@ -105,6 +107,8 @@ public class MatchEndTests : MatchTest
             if (c == 'C') Counted(LeftGoal);
             if (c == 'W') Gm.WinGameNow();
             if (c == 'L') { Gm.LeaveGameButton(); Gm.LeaveGame(true); }
+            if (c == 'T') Assert.True(Engine.RunUntil(() => Result != "", 125));
+            if (c == 'B') BallIn(LeftGoal);
         }
         Assert.True(Engine.RunUntil(() => Scene == "Home" || Result != "", 125));
         Assert.Equal(result, Scene == "Home" ? "" : Result);

@@ -63,11 +63,17 @@ public abstract class MatchTest : GameTest
     {
         Shoot();
         Engine.Run(0.5f);
+        BallIn(trigger);
+        Assert.True(Engine.RunUntil(() => Turn || Result != "", 5));
+    }
+
+    /// <summary>The ball rolls into the goal.</summary>
+    protected static void BallIn(string trigger)
+    {
         var goal = GameObject.FindGameObjectWithTag(trigger);
         var ball = GameObject.FindGameObjectWithTag("ball");
         ball.transform.position = goal.transform.position;
         ball.SendMessage("OnTriggerEnter", goal.GetComponent<Collider>());
-        Assert.True(Engine.RunUntil(() => Turn || Result != "", 5));
     }
 
     /// <summary>A goal after a turn has passed: no foul is available.</summary>

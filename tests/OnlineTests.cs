@@ -56,6 +56,8 @@ public class OnlineTests : GameTest
         Assert.Equal(400, Player.GetPlayerCoins());
         Engine.Run(3.5f);
         Assert.True(GlobalGameManager.canBeginGame && GlobalGameManager.playersTurn);
+        Assert.Single(Get<GameObject>(Find<MPGameUI>(), "waitingPlayerPanel").GetComponent<Animation>().played);
+        Assert.Equal(MultiplayerParams.Instance.GetChapaP2(), PlayerAI.player2Team[0].GetComponent<UnitStatLoader>().stats);
 
         Flick(PlayerAI.playerTeam[2]);
         Assert.Equal(2, Sent("SendOpponentShoot").args[3]);

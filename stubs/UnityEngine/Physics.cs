@@ -69,12 +69,13 @@ namespace UnityEngine
     {
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Cast(ray.origin, 0f, ray.direction, out hitInfo);
 
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo) =>
-            Cast(origin, radius, direction, out hitInfo);
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity) =>
+            Cast(origin, radius, direction, out hitInfo, maxDistance);
 
         // The cast meets each collider where it crosses the collider's plane (z of its centre), or at its
-        // origin when it runs in that plane; it hits when the xy distance is within the radii. Nearest hit wins.
-        static bool Cast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo)
+        // origin when it runs in that plane; it hits when the xy distance is within the radii and the plane is
+        // no farther than maxDistance. Nearest hit wins.
+        static bool Cast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity)
         {
             hitInfo = default;
             Vector3 dir = direction.normalized;
@@ -90,7 +91,7 @@ namespace UnityEngine
                     if (Math.Abs(dir.z) > 1e-6f)
                     {
                         t = (centre.z - origin.z) / dir.z;
-                        if (t < 0f) continue;
+                        if (t < 0f || t > maxDistance) continue;
                     }
                     Vector3 p = origin + dir * t;
                     float dx = p.x - centre.x, dy = p.y - centre.y;

@@ -56,7 +56,8 @@ namespace UnityEngine
 
     public sealed class LineRenderer : Renderer
     {
-        public Gradient colorGradient => new Gradient();   // a copy of its (default) gradient, as Unity returns
+        GradientAlphaKey[] _alphaKeys = new Gradient().alphaKeys;
+        public Gradient colorGradient { get => new Gradient { alphaKeys = _alphaKeys }; set => _alphaKeys = value.alphaKeys; }   // a copy of its gradient, as Unity returns
         public void SetPosition(int index, Vector3 position) { }
     }
 
