@@ -73,8 +73,8 @@ namespace UnityEngine
             Cast(origin, radius, direction, out hitInfo, maxDistance);
 
         // The cast meets each collider where it crosses the collider's plane (z of its centre), or at its
-        // origin when it runs in that plane; it hits when the xy distance is within the radii and the plane is
-        // no farther than maxDistance. Nearest hit wins.
+        // origin when it runs in that plane; it hits when the xy distance is within the radii and the cast comes
+        // within the radii of that plane by maxDistance. Nearest hit wins.
         static bool Cast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity)
         {
             hitInfo = default;
@@ -91,12 +91,12 @@ namespace UnityEngine
                     if (Math.Abs(dir.z) > 1e-6f)
                     {
                         t = (centre.z - origin.z) / dir.z;
-                        if (t < 0f || t > maxDistance) continue;
+                        if (t < 0f) continue;
                     }
                     Vector3 p = origin + dir * t;
                     float dx = p.x - centre.x, dy = p.y - centre.y;
                     float reach = sc.radius * Math.Abs(sc.transform.lossyScale.x) + radius;
-                    if (dx * dx + dy * dy > reach * reach || t >= best) continue;
+                    if (dx * dx + dy * dy > reach * reach || t >= best || t - reach > maxDistance) continue;
                     best = t;
                     hitInfo.collider = sc;
                 }
