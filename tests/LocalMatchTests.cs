@@ -90,7 +90,7 @@ public class LocalMatchTests : MatchTest
         Assert.Equal(20, PlayerAI.player2Team[4].GetComponent<UnitStatLoader>().stats.defensa);
 
         // Kick-off goals are fouls. The teams go back to their formations all the same, and the
-        // ball's spin follows the effect of the side to play (GAPS 9 M5).
+        // ball's spin follows the effect of the side to play.
         var spin = GameObject.FindGameObjectWithTag("ball").GetComponentInChildren<BallRotator>();
         Goal(RightGoal);
         Assert.Equal(FormationManager.getPositionInFormation(2, 0), PlayerAI.playerTeam[0].transform.position);
@@ -117,7 +117,7 @@ public class LocalMatchTests : MatchTest
         Find<PauseManager>().pauseboton();
         Find<PauseManager>().Menuboton();
         Engine.Step();
-        Assert.Equal("Home", Scene);                       // GAPS 9 M6
+        Assert.Equal("Home", Scene);
         Assert.Equal(1, Time.timeScale);
     }
 

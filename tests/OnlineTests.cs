@@ -158,7 +158,7 @@ public class OnlineTests : GameTest
         Engine.Run(0.5f);
         Assert.Equal("0-1", gm.playerGoalsText.text + "-" + gm.opponentGoalsText.text);
 
-        // Left early (GAPS M7): the profile gains this client's goal, not the session's finished matches.
+        // Left early: the profile gains this client's goal, not the session's finished matches.
         GlobalGameManager.totalWins = 3;
         gm.LeaveGame(true);
         Assert.True(InScene("Home"));
