@@ -112,7 +112,7 @@ public class AdsManager : MonoBehaviour {
             if (adState.Equals("incentivized_result_complete"))
             {
                 gs._viewingAd = false;
-                if (typeOfReward == 0)
+                if (typeOfReward == reason.x2Coins)
                 {
                     GameObject.Find("Canvas-Main").transform.GetChild(2).GetComponent<TournamentScript>().CollectRewardX2(true);
                 }

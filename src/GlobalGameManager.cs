@@ -203,7 +203,7 @@ public class GlobalGameManager : MonoBehaviour
         }
 		winGameCheat = false;
 		if(SceneManager.GetActiveScene().name == "MultiplayerScene") {
-			gameMode = 3;
+			gameMode = MultiplayerParams.GameMode.Master;
 		} else {
 			gameMode = MultiplayerParams.Instance.GetGameMode();
 		}
@@ -218,7 +218,7 @@ public class GlobalGameManager : MonoBehaviour
 
 		currentShots = 0;
 		_victoryRegistered = false;
-		if (gameMode == 0 || gameMode == 2) {
+		if (gameMode == MultiplayerParams.GameMode.VsCpu || gameMode == 2) {
             playerOneName.text = player1Name;
             playerTwoName.text = cpuName;
             if (TournamentController.tournamentState >= 0)
@@ -230,10 +230,10 @@ public class GlobalGameManager : MonoBehaviour
 			retryTitle.text = "Try again!";
 			retryDesc.text = "Don't lose your League progress and play again for only";
 			retryPriceText.text = retryPrice.ToString("N0");
-		} else if (gameMode == 1) {
+		} else if (gameMode == MultiplayerParams.GameMode.Friend) {
             playerOneName.text = player1Name;
             playerTwoName.text = player2Name;
-        } else if (gameMode == 3) {
+        } else if (gameMode == MultiplayerParams.GameMode.Master) {
             if (PhotonNetwork.isMasterClient)
             {
                 playerOneName.text = MultiplayerParams.Instance.localPlayer.GetPlayerName();
@@ -245,7 +245,7 @@ public class GlobalGameManager : MonoBehaviour
                 playerOneName.text = MultiplayerParams.Instance.GetOpponentName();
             }
 			PhotonNetwork.automaticallySyncScene = false;
-		} else if (gameMode == 4) {
+		} else if (gameMode == MultiplayerParams.GameMode.OfflineMission) {
 			timerText.gameObject.SetActive(false);
 			retryPrice = 300;
 			retryPriceText.text = retryPrice.ToString("N0");
@@ -294,7 +294,7 @@ public class GlobalGameManager : MonoBehaviour
         SceneManager.LoadScene("Home");
 	}
 	void manageGameModes() {
-		if(gameMode == 0) {
+		if(gameMode == MultiplayerParams.GameMode.VsCpu) {
 			PlayerAI.FetchUnits();
 		}
 	}
@@ -316,7 +316,7 @@ public class GlobalGameManager : MonoBehaviour
 			turnManager.FetchRbs();
 		}
 
-		if(gameMode != 3) {
+		if(gameMode != MultiplayerParams.GameMode.Master) {
 			manageGameModes();
 
 			ball = GameObject.FindGameObjectWithTag("ball");
@@ -324,9 +324,9 @@ public class GlobalGameManager : MonoBehaviour
             yield return new WaitForSeconds(1.5f);
         }
 
-        if (gameMode == 4) {
+        if (gameMode == MultiplayerParams.GameMode.OfflineMission) {
 			ball.transform.position = MultiplayerParams.Instance.GetBallPosition();
-        } else if (gameMode == 5) {
+        } else if (gameMode == MultiplayerParams.GameMode.Tutorial) {
             ball.transform.position = tuto.GetBallPosition();
         }
 	}
@@ -377,7 +377,7 @@ public class GlobalGameManager : MonoBehaviour
 			manageGameStatus();
 		}
 
-		if (gameHasBegun && gameMode != 4 && gameMode != 5) {
+		if (gameHasBegun && gameMode != MultiplayerParams.GameMode.OfflineMission && gameMode != MultiplayerParams.GameMode.Tutorial) {
 			if (Time.time - initMatchTime >= timeLimit) {
                 gameIsFinished = true;
                 StartCoroutine(manageGameFinishState());
@@ -439,7 +439,7 @@ public class GlobalGameManager : MonoBehaviour
 
 		int roundTurn = round % 2;
 
-		if (gameMode != 4 && gameMode != 5) {
+		if (gameMode != MultiplayerParams.GameMode.OfflineMission && gameMode != MultiplayerParams.GameMode.Tutorial) {
 			if (roundTurn == 1)
 			{
 				p2Objective.SetActive(false);
@@ -478,7 +478,7 @@ public class GlobalGameManager : MonoBehaviour
 				Debug.Log("su turno");
 
 				if(!_isMultiplayer) {
-					if (gameMode == 0 || gameMode == 2) {
+					if (gameMode == MultiplayerParams.GameMode.VsCpu || gameMode == 2) {
 						playerController.canShoot = false;
 
 						OpponentAI.opponentCanShoot = true;
@@ -508,7 +508,7 @@ public class GlobalGameManager : MonoBehaviour
 			
 			PlayerAI.ActivateSelectionCircles(1);
 			
-			if (gameMode == 5)
+			if (gameMode == MultiplayerParams.GameMode.Tutorial)
 			{
 				tuto.ShowTutorialStepAnimation();
 			}
@@ -518,7 +518,7 @@ public class GlobalGameManager : MonoBehaviour
 			PlayerAI.HandleSelectionCircles(roundTurn);
 		}
 
-		if (gameMode == 4 || gameMode == 5) {
+		if (gameMode == MultiplayerParams.GameMode.OfflineMission || gameMode == MultiplayerParams.GameMode.Tutorial) {
 			playerController.canShoot = true;
 			ballRotator.SetUnitEffect(PlayerAI.GetEffectP1());
 			PlayerAI.TweakPhysics(1);
@@ -549,7 +549,7 @@ public class GlobalGameManager : MonoBehaviour
 
 		if (!goalHappened)
         {
-            if (gameMode != 4 && gameMode != 5) {
+            if (gameMode != MultiplayerParams.GameMode.OfflineMission && gameMode != MultiplayerParams.GameMode.Tutorial) {
                 switch (_shootBy)
                 {
                     case "Player": //jugador1 dispara, permanece en cpu
@@ -575,7 +575,7 @@ public class GlobalGameManager : MonoBehaviour
                 _foulAvailable = false;
                 roundTurnManager();
             } else {
-				if (gameMode == 4) {
+				if (gameMode == MultiplayerParams.GameMode.OfflineMission) {
 					if (currentShots >= maxShots) {
 						StartCoroutine(manageGameFinishState());
 					} else {
@@ -637,7 +637,7 @@ public class GlobalGameManager : MonoBehaviour
 						break;
 				}
 
-				if(playerGoals >= goalLimit || opponentGoals >= goalLimit || gameMode == 4) {
+				if(playerGoals >= goalLimit || opponentGoals >= goalLimit || gameMode == MultiplayerParams.GameMode.OfflineMission) {
 					gameIsFinished = true;
 					StartCoroutine(manageGameFinishState());
 					yield break;
@@ -650,13 +650,13 @@ public class GlobalGameManager : MonoBehaviour
 			} else {
 				if (_foulAvailable) {
 					goalHappened = true;
-					if (gameMode == 4) {
+					if (gameMode == MultiplayerParams.GameMode.OfflineMission) {
 						playerGoals++;
 						gameIsFinished = true;
 						StartCoroutine(manageGameFinishState());
 						yield break;
 					}
-					else if (gameMode == 5) {
+					else if (gameMode == MultiplayerParams.GameMode.Tutorial) {
 						Debug.Log("GOLASO EN TUTORIAL");
 						tuto.ContinueTutorial();
 
@@ -706,8 +706,8 @@ public class GlobalGameManager : MonoBehaviour
 
 
 			StartCoroutine(playerAIController.GetComponent<PlayerAI>().changeFormation(PlayerAI.playerTeam, PlayerAI.playerFormation, 0.6f, 1));
-			if (gameMode != 3) {
-				if (gameMode == 1) {
+			if (gameMode != MultiplayerParams.GameMode.Master) {
+				if (gameMode == MultiplayerParams.GameMode.Friend) {
 					StartCoroutine(playerAIController.GetComponent<PlayerAI>().changeFormation(PlayerAI.player2Team, PlayerAI.player2Formation, 0.6f, -1));
 				} else {
 					StartCoroutine(opponentAIController.GetComponent<OpponentAI>().changeFormation(PlayerAI.player2Formation, 0.6f));
@@ -765,7 +765,7 @@ public class GlobalGameManager : MonoBehaviour
 	{
 		//Resultado lateral de partido
 
-        if (gameMode != 4) {
+        if (gameMode != MultiplayerParams.GameMode.OfflineMission) {
 			playerGoalsText.text = playerGoals.ToString();
             opponentGoalsText.text = opponentGoals.ToString();
         } else {
@@ -780,7 +780,7 @@ public class GlobalGameManager : MonoBehaviour
 	IEnumerator manageGameFinishState()
 	{
 		gameHasBegun = false;
-        if (gameMode != 4 && gameMode != 5) {
+        if (gameMode != MultiplayerParams.GameMode.OfflineMission && gameMode != MultiplayerParams.GameMode.Tutorial) {
             playerGoalsText.text = playerGoals.ToString();
             opponentGoalsText.text = opponentGoals.ToString();
         } else {
@@ -791,7 +791,7 @@ public class GlobalGameManager : MonoBehaviour
         print("GAME IS FINISHED.");
         totalWins++;
 
-        if (gameMode == 0)
+        if (gameMode == MultiplayerParams.GameMode.VsCpu)
         {
             Debug.Log("TEST: Partido finalizado en modo player vs IA.");
             //end of the game
@@ -826,7 +826,7 @@ public class GlobalGameManager : MonoBehaviour
             }
 			MultiplayerParams.Instance.CrossPromoMatchPlayed();
 			StartCoroutine(LeaveGameAfter(5));
-		} else if (gameMode == 1) {
+		} else if (gameMode == MultiplayerParams.GameMode.Friend) {
             Debug.Log("TEST: Partido finalizado en modo player VS player.");
             yield return new WaitForSeconds(1f);
 			if (playerGoals == opponentGoals) {
@@ -889,7 +889,7 @@ public class GlobalGameManager : MonoBehaviour
 				victoryNotification.SetActive(true);
 				StartCoroutine(ShowRetryMission());
 			}
-		} else if (gameMode == 3) {
+		} else if (gameMode == MultiplayerParams.GameMode.Master) {
             _shouldShowAd = true;
 			if(!_victoryRegistered) {
 				_victoryRegistered = true;
@@ -942,7 +942,7 @@ public class GlobalGameManager : MonoBehaviour
                 }
                 StartCoroutine(LeaveGameAfter(5));
             }
-		} else if (gameMode == 4) {
+		} else if (gameMode == MultiplayerParams.GameMode.OfflineMission) {
 			if (playerGoals > 0) {
 				if (!_victoryRegistered) {
 					if (_igam.GetPartidas() > 0) {
@@ -996,7 +996,7 @@ public class GlobalGameManager : MonoBehaviour
     }
 
 	public void Cancel() {
-		if (gameMode == 4) {
+		if (gameMode == MultiplayerParams.GameMode.OfflineMission) {
 			CancelOneMoreShot();
 		} else {
 			TournamentController.tournamentState = -2;
@@ -1042,7 +1042,7 @@ public class GlobalGameManager : MonoBehaviour
 		if (MultiplayerParams.Instance.localPlayer.GetPlayerCoins() >= retryPrice) {
 			MultiplayerParams.Instance.localPlayer.RemoveCoinsFromPlayer(retryPrice);
 			// Si acepta, modificamos los parametros de la mision para aumentar en 1 el num de intentos y cerramos el cartel
-			if (gameMode == 4) {
+			if (gameMode == MultiplayerParams.GameMode.OfflineMission) {
 				retryMission.SetActive(false);
 				victoryNotification.SetActive(false);
 				maxShots++;

@@ -34,9 +34,9 @@ public class LocalWindowSetup : MonoBehaviour
     {
         // Any stored mode other than 0 or 1 is reset to 0, so the screen falls back to play
         // against the computer.
-        if(MultiplayerParams.Instance.GetGameMode() != 0 && MultiplayerParams.Instance.GetGameMode() != 1)
+        if(MultiplayerParams.Instance.GetGameMode() != MultiplayerParams.GameMode.VsCpu && MultiplayerParams.Instance.GetGameMode() != MultiplayerParams.GameMode.Friend)
         {
-            MultiplayerParams.Instance.SetGameMode(0);
+            MultiplayerParams.Instance.SetGameMode(MultiplayerParams.GameMode.VsCpu);
         }
 
         // The stored selections are one-based while the arrays are zero-based. The Next* calls
@@ -88,7 +88,7 @@ public class LocalWindowSetup : MonoBehaviour
     void OnEnable()
     {
         gameMode = MultiplayerParams.Instance.GetGameMode();
-        if (gameMode != 0)
+        if (gameMode != MultiplayerParams.GameMode.VsCpu)
         {
             // Player two starts from the local player's saved choice, less one, and the Next*
             // calls below move it onto the first unlocked entry from there.
@@ -366,7 +366,7 @@ public class LocalWindowSetup : MonoBehaviour
     internal ChapaTeam.Attributes GetP2Attributes()
     {
         ChapaMenu chapa;
-        if (gameMode != 0)
+        if (gameMode != MultiplayerParams.GameMode.VsCpu)
         {
             chapa = chapasData.ChapasArray[currLocalChapaP2];
         }       
@@ -412,7 +412,7 @@ public class LocalWindowSetup : MonoBehaviour
     /// </summary>
     public int GetFormationp2()
     {
-        if (gameMode != 0)
+        if (gameMode != MultiplayerParams.GameMode.VsCpu)
         {
             return currFormationP2;
         }else

@@ -34,11 +34,11 @@ public class PlayerAI : MonoBehaviour {
     /// layouts, the other modes move both teams into their formations. Online CreatePlayers does it.
     /// </summary>
     void Start() {
-        if (GlobalGameManager.gameMode == 3) {
+        if (GlobalGameManager.gameMode == MultiplayerParams.GameMode.Master) {
             return;
         }
         FetchUnits();
-        if (GlobalGameManager.gameMode == 4 || GlobalGameManager.gameMode == 5) {
+        if (GlobalGameManager.gameMode == MultiplayerParams.GameMode.OfflineMission || GlobalGameManager.gameMode == MultiplayerParams.GameMode.Tutorial) {
             PositionUnits();
         }
         else {
@@ -67,13 +67,13 @@ public class PlayerAI : MonoBehaviour {
     /// Collects both teams by tag and loads their designs. Safe to call again.
     /// </summary>
     public static void FetchUnits() {
-        if (GlobalGameManager.gameMode == 3) {
+        if (GlobalGameManager.gameMode == MultiplayerParams.GameMode.Master) {
             playerTeam = FindTeam("MasterPlayer");
             player2Team = FindTeam("HostedPlayer");
         }
         else {
             playerTeam = FindTeam("Player");
-            player2Team = FindTeam(GlobalGameManager.gameMode == 1 ? "Player_2" : "Opponent");
+            player2Team = FindTeam(GlobalGameManager.gameMode == MultiplayerParams.GameMode.Friend ? "Player_2" : "Opponent");
         }
         LoadChapaDesign();
     }
@@ -84,7 +84,7 @@ public class PlayerAI : MonoBehaviour {
     /// </summary>
     static GameObject[] FindTeam(string tag) {
         GameObject[] team = GameObject.FindGameObjectsWithTag(tag);
-        if (GlobalGameManager.gameMode == 3) {
+        if (GlobalGameManager.gameMode == MultiplayerParams.GameMode.Master) {
             team = team.OrderBy(unit => unit.GetComponent<PhotonView>().viewID).ToArray();
         }
         for (int i = 0; i < team.Length; i++) {
@@ -127,7 +127,7 @@ public class PlayerAI : MonoBehaviour {
     /// </summary>
     public static void ActivateSelectionCircles(int roundTurn) {
         SetAuras(playerTeam, roundTurn == 1);
-        if (GlobalGameManager.gameMode == 1 || GlobalGameManager.gameMode == 3) {
+        if (GlobalGameManager.gameMode == MultiplayerParams.GameMode.Friend || GlobalGameManager.gameMode == MultiplayerParams.GameMode.Master) {
             SetAuras(player2Team, roundTurn == 0);
         }
     }
@@ -228,7 +228,7 @@ public class PlayerAI : MonoBehaviour {
     /// local side's and the other client is told.
     /// </summary>
     public void ChangeFormation(int formationIndex) {
-        if (GlobalGameManager.gameMode == 3) {
+        if (GlobalGameManager.gameMode == MultiplayerParams.GameMode.Master) {
             if (PhotonNetwork.isMasterClient) {
                 playerFormation = formationIndex;
             }
@@ -251,7 +251,7 @@ public class PlayerAI : MonoBehaviour {
     public void PositionUnits() {
         Vector3[] positions;
         int playerUnits;
-        if (GlobalGameManager.gameMode == 5) {
+        if (GlobalGameManager.gameMode == MultiplayerParams.GameMode.Tutorial) {
             TutorialManager tuto = GameObject.Find("_GameController").GetComponent<GlobalGameManager>().GetTuto();
             positions = new Vector3[] { tuto.GetPlayerPosition(), tuto.GetEnemyPosition() };
             playerUnits = 1;

@@ -19,7 +19,7 @@ public class TutorialManager {
     public void SetUpTutorial () {
         tutorialStep = 0;
         intentosFase1 = intentosFase2 = intentosFase3 = intentosFase4 = 0;
-        MultiplayerParams.Instance.SetGameMode (5);
+        MultiplayerParams.Instance.SetGameMode (MultiplayerParams.GameMode.Tutorial);
         cg = GameObject.Find ("TutorialCanvas").GetComponent<CanvasGroup> ();
         tutoAnim = GameObject.Find ("TutorialCanvas").GetComponent<Animator> ();
         GameObject.Find("NewCanvas").transform.GetChild(5).GetChild(0).GetComponent<Text>().text = "You're about to quit the tutorial.\nDo you really want to exit?";

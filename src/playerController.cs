@@ -46,7 +46,7 @@ public class playerController : MonoBehaviour {
         gm = GameObject.Find("_GameController").GetComponent<GlobalGameManager>();
         turnManager = GameObject.Find("LevelHelpers").GetComponent<TurnManager>();
         resetter = GameObject.Find("LevelHelpers").GetComponent<UnitResetter>();
-        if (GlobalGameManager.gameMode == 3) {
+        if (GlobalGameManager.gameMode == MultiplayerParams.GameMode.Master) {
             mp = GameObject.Find("MP").GetComponent<MultiplayerLevelManager>();
         }
     }
@@ -67,7 +67,7 @@ public class playerController : MonoBehaviour {
         // one, the way the cap will go. Intensity 0..2 follows the distance.
         arrow.ManageArrowTransform(-pull.normalized, transform.position, safeDistance / GlobalGameManager.maxDistance * 2f, unitStat.GetAttack());
 
-        if (GlobalGameManager.gameMode == 5) {
+        if (GlobalGameManager.gameMode == MultiplayerParams.GameMode.Tutorial) {
             gm.GetTuto().SetGroupAlpha(safeDistance);
         }
     }
@@ -91,7 +91,7 @@ public class playerController : MonoBehaviour {
         _rb.AddForce(outPower, ForceMode.Impulse);
         turnManager.PoolRigidbodies();
 
-        if (GlobalGameManager.gameMode == 3) {
+        if (GlobalGameManager.gameMode == MultiplayerParams.GameMode.Master) {
             mp.SendShootInfo(outPower, unitIndex);
         }
     }

@@ -50,7 +50,7 @@ public class AccountTests : ServerTest
         Assert.Equal(("{ }", "[0]"), (Post("GetUserChapas.php", "id", "2"), Post("GetUserFormations.php", "id", "2")));
         Assert.Equal(knownIdWithoutData ? "FAIL" : "OK", Post("CreateUserData.php", "id", "1", "name", "x"));
         Assert.True(MultiplayerParams.Instance.IsFirstSession());
-        Assert.Equal((2, 500, 5), (Player.id, Player.coins, MultiplayerParams.Instance.GetGameMode()));
+        Assert.Equal((2, 500, MultiplayerParams.GameMode.Tutorial), (Player.id, Player.coins, MultiplayerParams.Instance.GetGameMode()));
     }
 
     [Fact]

@@ -47,7 +47,7 @@ public abstract class MatchTest : GameTest
     protected static void Shoot()
     {
         if (GlobalGameManager.playersTurn) Flick(PlayerAI.playerTeam[0], -0.5f);
-        else if (GlobalGameManager.gameMode == 1) Flick(PlayerAI.player2Team[0], 0.5f);
+        else if (GlobalGameManager.gameMode == MultiplayerParams.GameMode.Friend) Flick(PlayerAI.player2Team[0], 0.5f);
         Assert.True(Engine.RunUntil(() => !Turn, 2));
     }
 

@@ -112,7 +112,7 @@ public class OnlineTests : GameTest
         vs.SetGameMode(card);
         Engine.Run(1);
         Assert.True(PhotonNetwork.inRoom);
-        Assert.Equal(3, MultiplayerParams.Instance.GetGameMode());
+        Assert.Equal(GameMode.P2P, MultiplayerParams.Instance.GetGameMode());
         Assert.Equal((fee, 2 * fee, 2 * fee), (MultiplayerParams.Instance.GetModeFee(), MultiplayerParams.Instance.GetModePrize(), vs.PlayersGold));
     }
 
