@@ -177,7 +177,7 @@ public class ChapaMenu : MonoBehaviour
 
     /// <summary>
     /// With opponentLevel 0 the stats come from this card's own level. A positive value computes
-    /// stats for that level instead, and a negative value returns the base stats. MapInternal maps
+    /// stats for that level instead, and a negative value returns the base stats. MapInterval maps
     /// level 1..10 linearly onto each range; for example a rarity 0 attack cap at level 10 gets
     /// attack 10, and at level 1 it gets attack 2.
     /// </summary>
@@ -187,7 +187,7 @@ public class ChapaMenu : MonoBehaviour
 
         int atk = baseAtk, def = baseDef, eff = baseEff;
         // At level 0 the input is below the mapped range of 1..10, so the result depends on how
-        // MapInternal treats out-of-range input.
+        // MapInterval treats out-of-range input.
         if(opponentLevel == 0)
         {
             switch (type)
@@ -195,121 +195,121 @@ public class ChapaMenu : MonoBehaviour
                 case CHAPATYPE.ATAQUE:
                     if (chapaRarity == 0)
                     {
-                        atk = Utils.MapInternal(level, 1, 10, 2, 10);
-                        def = Utils.MapInternal(level, 1, 10, 1, 8);
-                        eff = Utils.MapInternal(level, 1, 10, 1, 8);
+                        atk = Utils.MapInterval(level, 1, 10, 2, 10);
+                        def = Utils.MapInterval(level, 1, 10, 1, 8);
+                        eff = Utils.MapInterval(level, 1, 10, 1, 8);
                     }
                     else if(chapaRarity == 1)
                     {
-                        atk = Utils.MapInternal(level, 1, 10, 6, 12);
-                        def = Utils.MapInternal(level, 1, 10, 4, 10);
-                        eff = Utils.MapInternal(level, 1, 10, 4, 10);
+                        atk = Utils.MapInterval(level, 1, 10, 6, 12);
+                        def = Utils.MapInterval(level, 1, 10, 4, 10);
+                        eff = Utils.MapInterval(level, 1, 10, 4, 10);
                     }
                     else if(chapaRarity == 2)
                     {
-                        atk = Utils.MapInternal(level, 1, 10, 12, 20);
-                        def = Utils.MapInternal(level, 1, 10, 10, 18);
-                        eff = Utils.MapInternal(level, 1, 10, 10, 18);
+                        atk = Utils.MapInterval(level, 1, 10, 12, 20);
+                        def = Utils.MapInterval(level, 1, 10, 10, 18);
+                        eff = Utils.MapInterval(level, 1, 10, 10, 18);
                     }
                     break;
                 case CHAPATYPE.DEFENSA:
                     if (chapaRarity == 0)
                     {
-                        def = Utils.MapInternal(level, 1, 10, 2, 10);
-                        atk = Utils.MapInternal(level, 1, 10, 1, 8);
-                        eff = Utils.MapInternal(level, 1, 10, 1, 8);
+                        def = Utils.MapInterval(level, 1, 10, 2, 10);
+                        atk = Utils.MapInterval(level, 1, 10, 1, 8);
+                        eff = Utils.MapInterval(level, 1, 10, 1, 8);
                     }
                     else if(chapaRarity == 1)
                     {
-                        def = Utils.MapInternal(level, 1, 10, 6, 12);
-                        atk = Utils.MapInternal(level, 1, 10, 4, 10);
-                        eff = Utils.MapInternal(level, 1, 10, 4, 10);
+                        def = Utils.MapInterval(level, 1, 10, 6, 12);
+                        atk = Utils.MapInterval(level, 1, 10, 4, 10);
+                        eff = Utils.MapInterval(level, 1, 10, 4, 10);
                     }
                     else if(chapaRarity == 2)
                     {
-                        def = Utils.MapInternal(level, 1, 10, 12, 20);
-                        atk = Utils.MapInternal(level, 1, 10, 10, 18);
-                        eff = Utils.MapInternal(level, 1, 10, 10, 18);
+                        def = Utils.MapInterval(level, 1, 10, 12, 20);
+                        atk = Utils.MapInterval(level, 1, 10, 10, 18);
+                        eff = Utils.MapInterval(level, 1, 10, 10, 18);
                     }
                     break;
                 case CHAPATYPE.EFECTO:
                     if (chapaRarity == 0)
                     {
-                        eff = Utils.MapInternal(level, 1, 10, 2, 10);
-                        def = Utils.MapInternal(level, 1, 10, 1, 8);
-                        atk = Utils.MapInternal(level, 1, 10, 1, 8);
+                        eff = Utils.MapInterval(level, 1, 10, 2, 10);
+                        def = Utils.MapInterval(level, 1, 10, 1, 8);
+                        atk = Utils.MapInterval(level, 1, 10, 1, 8);
                     }
                     else if (chapaRarity == 1)
                     {
-                        eff = Utils.MapInternal(level, 1, 10, 6, 12);
-                        def = Utils.MapInternal(level, 1, 10, 4, 10);
-                        atk = Utils.MapInternal(level, 1, 10, 4, 10);
+                        eff = Utils.MapInterval(level, 1, 10, 6, 12);
+                        def = Utils.MapInterval(level, 1, 10, 4, 10);
+                        atk = Utils.MapInterval(level, 1, 10, 4, 10);
                     }
                     else if (chapaRarity == 2)
                     {
-                        eff = Utils.MapInternal(level, 1, 10, 12, 20);
-                        def = Utils.MapInternal(level, 1, 10, 10, 18);
-                        atk = Utils.MapInternal(level, 1, 10, 10, 18);
+                        eff = Utils.MapInterval(level, 1, 10, 12, 20);
+                        def = Utils.MapInterval(level, 1, 10, 10, 18);
+                        atk = Utils.MapInterval(level, 1, 10, 10, 18);
                     }
                     break;
                 case CHAPATYPE.ATDE:
                     if(chapaRarity == 0)
                     {
-                        atk = Utils.MapInternal(level, 1, 10, 2, 9);
-                        def = Utils.MapInternal(level, 1, 10, 1, 9);
-                        eff = Utils.MapInternal(level, 1, 10, 1, 8);
+                        atk = Utils.MapInterval(level, 1, 10, 2, 9);
+                        def = Utils.MapInterval(level, 1, 10, 1, 9);
+                        eff = Utils.MapInterval(level, 1, 10, 1, 8);
                     }
                     else if(chapaRarity == 1)
                     {
-                        atk = Utils.MapInternal(level, 1, 10, 5, 11);
-                        def = Utils.MapInternal(level, 1, 10, 5, 11);
-                        eff = Utils.MapInternal(level, 1, 10, 4, 10);
+                        atk = Utils.MapInterval(level, 1, 10, 5, 11);
+                        def = Utils.MapInterval(level, 1, 10, 5, 11);
+                        eff = Utils.MapInterval(level, 1, 10, 4, 10);
                     }
                     else if(chapaRarity == 2)
                     {
-                        atk = Utils.MapInternal(level, 1, 10, 11, 19);
-                        def = Utils.MapInternal(level, 1, 10, 11, 19);
-                        eff = Utils.MapInternal(level, 1, 10, 10, 18);
+                        atk = Utils.MapInterval(level, 1, 10, 11, 19);
+                        def = Utils.MapInterval(level, 1, 10, 11, 19);
+                        eff = Utils.MapInterval(level, 1, 10, 10, 18);
                     }
                     break;
                 case CHAPATYPE.ATEF:
                     if (chapaRarity == 0)
                     {
-                        atk = Utils.MapInternal(level, 1, 10, 2, 9);
-                        def = Utils.MapInternal(level, 1, 10, 1, 8);
-                        eff = Utils.MapInternal(level, 1, 10, 1, 9);
+                        atk = Utils.MapInterval(level, 1, 10, 2, 9);
+                        def = Utils.MapInterval(level, 1, 10, 1, 8);
+                        eff = Utils.MapInterval(level, 1, 10, 1, 9);
                     }
                     else if (chapaRarity == 1)
                     {
-                        atk = Utils.MapInternal(level, 1, 10, 5, 11);
-                        def = Utils.MapInternal(level, 1, 10, 4, 10);
-                        eff = Utils.MapInternal(level, 1, 10, 5, 11);
+                        atk = Utils.MapInterval(level, 1, 10, 5, 11);
+                        def = Utils.MapInterval(level, 1, 10, 4, 10);
+                        eff = Utils.MapInterval(level, 1, 10, 5, 11);
                     }
                     else if (chapaRarity == 2)
                     {
-                        atk = Utils.MapInternal(level, 1, 10, 12, 19);
-                        def = Utils.MapInternal(level, 1, 10, 10, 18);
-                        eff = Utils.MapInternal(level, 1, 10, 10, 19);
+                        atk = Utils.MapInterval(level, 1, 10, 12, 19);
+                        def = Utils.MapInterval(level, 1, 10, 10, 18);
+                        eff = Utils.MapInterval(level, 1, 10, 10, 19);
                     }
                     break;
                 case CHAPATYPE.DEFECTO:
                     if (chapaRarity == 0)
                     {
-                        atk = Utils.MapInternal(level, 1, 10, 1, 8);
-                        def = Utils.MapInternal(level, 1, 10, 2, 9);
-                        eff = Utils.MapInternal(level, 1, 10, 1, 9);
+                        atk = Utils.MapInterval(level, 1, 10, 1, 8);
+                        def = Utils.MapInterval(level, 1, 10, 2, 9);
+                        eff = Utils.MapInterval(level, 1, 10, 1, 9);
                     }
                     else if (chapaRarity == 1)
                     {
-                        atk = Utils.MapInternal(level, 1, 10, 4, 10);
-                        def = Utils.MapInternal(level, 1, 10, 5, 11);
-                        eff = Utils.MapInternal(level, 1, 10, 5, 11);
+                        atk = Utils.MapInterval(level, 1, 10, 4, 10);
+                        def = Utils.MapInterval(level, 1, 10, 5, 11);
+                        eff = Utils.MapInterval(level, 1, 10, 5, 11);
                     }
                     else if (chapaRarity == 2)
                     {
-                        atk = Utils.MapInternal(level, 1, 10, 10, 18);
-                        def = Utils.MapInternal(level, 1, 10, 11, 19);
-                        eff = Utils.MapInternal(level, 1, 10, 11, 19);
+                        atk = Utils.MapInterval(level, 1, 10, 10, 18);
+                        def = Utils.MapInterval(level, 1, 10, 11, 19);
+                        eff = Utils.MapInterval(level, 1, 10, 11, 19);
                     }
                     break;
             }
@@ -321,121 +321,121 @@ public class ChapaMenu : MonoBehaviour
                 case CHAPATYPE.ATAQUE:
                     if (chapaRarity == 0)
                     {
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 2, 10);
-                        def = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
-                        eff = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
+                        atk = Utils.MapInterval(opponentLevel, 1, 10, 2, 10);
+                        def = Utils.MapInterval(opponentLevel, 1, 10, 1, 8);
+                        eff = Utils.MapInterval(opponentLevel, 1, 10, 1, 8);
                     }
                     else if (chapaRarity == 1)
                     {
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 6, 12);
-                        def = Utils.MapInternal(opponentLevel, 1, 10, 4, 10);
-                        eff = Utils.MapInternal(opponentLevel, 1, 10, 4, 10);
+                        atk = Utils.MapInterval(opponentLevel, 1, 10, 6, 12);
+                        def = Utils.MapInterval(opponentLevel, 1, 10, 4, 10);
+                        eff = Utils.MapInterval(opponentLevel, 1, 10, 4, 10);
                     }
                     else if (chapaRarity == 2)
                     {
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 12, 20);
-                        def = Utils.MapInternal(opponentLevel, 1, 10, 10, 18);
-                        eff = Utils.MapInternal(opponentLevel, 1, 10, 10, 18);
+                        atk = Utils.MapInterval(opponentLevel, 1, 10, 12, 20);
+                        def = Utils.MapInterval(opponentLevel, 1, 10, 10, 18);
+                        eff = Utils.MapInterval(opponentLevel, 1, 10, 10, 18);
                     }
                     break;
                 case CHAPATYPE.DEFENSA:
                     if (chapaRarity == 0)
                     {
-                        def = Utils.MapInternal(opponentLevel, 1, 10, 2, 10);
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
-                        eff = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
+                        def = Utils.MapInterval(opponentLevel, 1, 10, 2, 10);
+                        atk = Utils.MapInterval(opponentLevel, 1, 10, 1, 8);
+                        eff = Utils.MapInterval(opponentLevel, 1, 10, 1, 8);
                     }
                     else if (chapaRarity == 1)
                     {
-                        def = Utils.MapInternal(opponentLevel, 1, 10, 6, 12);
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 4, 10);
-                        eff = Utils.MapInternal(opponentLevel, 1, 10, 4, 10);
+                        def = Utils.MapInterval(opponentLevel, 1, 10, 6, 12);
+                        atk = Utils.MapInterval(opponentLevel, 1, 10, 4, 10);
+                        eff = Utils.MapInterval(opponentLevel, 1, 10, 4, 10);
                     }
                     else if (chapaRarity == 2)
                     {
-                        def = Utils.MapInternal(opponentLevel, 1, 10, 12, 20);
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 10, 18);
-                        eff = Utils.MapInternal(opponentLevel, 1, 10, 10, 18);
+                        def = Utils.MapInterval(opponentLevel, 1, 10, 12, 20);
+                        atk = Utils.MapInterval(opponentLevel, 1, 10, 10, 18);
+                        eff = Utils.MapInterval(opponentLevel, 1, 10, 10, 18);
                     }
                     break;
                 case CHAPATYPE.EFECTO:
                     if (chapaRarity == 0)
                     {
-                        eff = Utils.MapInternal(opponentLevel, 1, 10, 2, 10);
-                        def = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
+                        eff = Utils.MapInterval(opponentLevel, 1, 10, 2, 10);
+                        def = Utils.MapInterval(opponentLevel, 1, 10, 1, 8);
+                        atk = Utils.MapInterval(opponentLevel, 1, 10, 1, 8);
                     }
                     else if (chapaRarity == 1)
                     {
-                        eff = Utils.MapInternal(opponentLevel, 1, 10, 6, 12);
-                        def = Utils.MapInternal(opponentLevel, 1, 10, 4, 10);
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 4, 10);
+                        eff = Utils.MapInterval(opponentLevel, 1, 10, 6, 12);
+                        def = Utils.MapInterval(opponentLevel, 1, 10, 4, 10);
+                        atk = Utils.MapInterval(opponentLevel, 1, 10, 4, 10);
                     }
                     else if (chapaRarity == 2)
                     {
-                        eff = Utils.MapInternal(opponentLevel, 1, 10, 12, 20);
-                        def = Utils.MapInternal(opponentLevel, 1, 10, 10, 18);
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 10, 18);
+                        eff = Utils.MapInterval(opponentLevel, 1, 10, 12, 20);
+                        def = Utils.MapInterval(opponentLevel, 1, 10, 10, 18);
+                        atk = Utils.MapInterval(opponentLevel, 1, 10, 10, 18);
                     }
                     break;
                 case CHAPATYPE.ATDE:
                     if (chapaRarity == 0)
                     {
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 2, 9);
-                        def = Utils.MapInternal(opponentLevel, 1, 10, 1, 9);
-                        eff = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
+                        atk = Utils.MapInterval(opponentLevel, 1, 10, 2, 9);
+                        def = Utils.MapInterval(opponentLevel, 1, 10, 1, 9);
+                        eff = Utils.MapInterval(opponentLevel, 1, 10, 1, 8);
                     }
                     else if (chapaRarity == 1)
                     {
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 5, 11);
-                        def = Utils.MapInternal(opponentLevel, 1, 10, 5, 11);
-                        eff = Utils.MapInternal(opponentLevel, 1, 10, 4, 10);
+                        atk = Utils.MapInterval(opponentLevel, 1, 10, 5, 11);
+                        def = Utils.MapInterval(opponentLevel, 1, 10, 5, 11);
+                        eff = Utils.MapInterval(opponentLevel, 1, 10, 4, 10);
                     }
                     else if (chapaRarity == 2)
                     {
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 11, 19);
-                        def = Utils.MapInternal(opponentLevel, 1, 10, 11, 19);
-                        eff = Utils.MapInternal(opponentLevel, 1, 10, 10, 18);
+                        atk = Utils.MapInterval(opponentLevel, 1, 10, 11, 19);
+                        def = Utils.MapInterval(opponentLevel, 1, 10, 11, 19);
+                        eff = Utils.MapInterval(opponentLevel, 1, 10, 10, 18);
                     }
                     break;
                 case CHAPATYPE.ATEF:
                     if (chapaRarity == 0)
                     {
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 2, 9);
-                        def = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
-                        eff = Utils.MapInternal(opponentLevel, 1, 10, 1, 9);
+                        atk = Utils.MapInterval(opponentLevel, 1, 10, 2, 9);
+                        def = Utils.MapInterval(opponentLevel, 1, 10, 1, 8);
+                        eff = Utils.MapInterval(opponentLevel, 1, 10, 1, 9);
                     }
                     else if (chapaRarity == 1)
                     {
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 5, 11);
-                        def = Utils.MapInternal(opponentLevel, 1, 10, 4, 10);
-                        eff = Utils.MapInternal(opponentLevel, 1, 10, 5, 11);
+                        atk = Utils.MapInterval(opponentLevel, 1, 10, 5, 11);
+                        def = Utils.MapInterval(opponentLevel, 1, 10, 4, 10);
+                        eff = Utils.MapInterval(opponentLevel, 1, 10, 5, 11);
                     }
                     else if (chapaRarity == 2)
                     {
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 12, 19);
-                        def = Utils.MapInternal(opponentLevel, 1, 10, 10, 18);
-                        eff = Utils.MapInternal(opponentLevel, 1, 10, 10, 19);
+                        atk = Utils.MapInterval(opponentLevel, 1, 10, 12, 19);
+                        def = Utils.MapInterval(opponentLevel, 1, 10, 10, 18);
+                        eff = Utils.MapInterval(opponentLevel, 1, 10, 10, 19);
                     }
                     break;
                 case CHAPATYPE.DEFECTO:
                     if (chapaRarity == 0)
                     {
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 1, 8);
-                        def = Utils.MapInternal(opponentLevel, 1, 10, 2, 9);
-                        eff = Utils.MapInternal(opponentLevel, 1, 10, 1, 9);
+                        atk = Utils.MapInterval(opponentLevel, 1, 10, 1, 8);
+                        def = Utils.MapInterval(opponentLevel, 1, 10, 2, 9);
+                        eff = Utils.MapInterval(opponentLevel, 1, 10, 1, 9);
                     }
                     else if (chapaRarity == 1)
                     {
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 4, 10);
-                        def = Utils.MapInternal(opponentLevel, 1, 10, 5, 11);
-                        eff = Utils.MapInternal(opponentLevel, 1, 10, 5, 11);
+                        atk = Utils.MapInterval(opponentLevel, 1, 10, 4, 10);
+                        def = Utils.MapInterval(opponentLevel, 1, 10, 5, 11);
+                        eff = Utils.MapInterval(opponentLevel, 1, 10, 5, 11);
                     }
                     else if (chapaRarity == 2)
                     {
-                        atk = Utils.MapInternal(opponentLevel, 1, 10, 10, 18);
-                        def = Utils.MapInternal(opponentLevel, 1, 10, 11, 19);
-                        eff = Utils.MapInternal(opponentLevel, 1, 10, 11, 19);
+                        atk = Utils.MapInterval(opponentLevel, 1, 10, 10, 18);
+                        def = Utils.MapInterval(opponentLevel, 1, 10, 11, 19);
+                        eff = Utils.MapInterval(opponentLevel, 1, 10, 11, 19);
                     }
                     break;
             }

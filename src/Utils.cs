@@ -16,7 +16,7 @@ public static class Utils
 	/// <summary>
 	/// The integer version rounds the result; for example, 1 in 0 to 3 maps to 33 in 0 to 100.
 	/// </summary>
-	public static int MapInternal(int val, int srcMin, int srcMax, int dstMin, int dstMax)
+	public static int MapInterval(int val, int srcMin, int srcMax, int dstMin, int dstMax)
     {
         if (val >= srcMax) return dstMax;
         if (val <= srcMin) return dstMin;
