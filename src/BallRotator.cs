@@ -10,9 +10,9 @@ public class BallRotator : MonoBehaviour {
 
     private float rotationFactor,torqueFactor;
 
-    private bool _canPool = false,_torqueForceApplied = false;
+    private bool _canPoll = false,_torqueForceApplied = false;
 
-    private float timePooling = 0f;
+    private float timePolling = 0f;
     
     private Vector3 planeVector,rotationVector;
 
@@ -38,7 +38,7 @@ public class BallRotator : MonoBehaviour {
         _transform = transform;
         planeVector = Vector3.forward;
         rotationVector = Vector3.zero;
-        timePooling = 0f;
+        timePolling = 0f;
         torqueFactor = 0.01f;
         rotationFactor = 0.33f;
         impulseFactor = 0.5f;
@@ -50,9 +50,9 @@ public class BallRotator : MonoBehaviour {
 
     private void FixedUpdate()
     {
-        // Rotation keeps running for at least one second after CanPoolParent, even if the pool
+        // Rotation keeps running for at least one second after CanPollParent, even if the poll
         // flag was cleared.
-        if (_canPool || Time.time - timePooling <= 1f)
+        if (_canPoll || Time.time - timePolling <= 1f)
         {
             if (parentRb.velocity.sqrMagnitude >= 0.005f)
             {
@@ -76,11 +76,11 @@ public class BallRotator : MonoBehaviour {
                 rotationDegrees = 0f;
                 _torqueForceApplied = false;
                 _hasAlreadyImpulsed = false;
-                // Near-stopped ball resets spin and impulse flags; pooling ends only once the
+                // Near-stopped ball resets spin and impulse flags; polling ends only once the
                 // one-second window has passed.
-                if(Time.time - timePooling > 1f)
+                if(Time.time - timePolling > 1f)
                 {
-                    _canPool = false;
+                    _canPoll = false;
                 }
                 return;
             }
@@ -93,10 +93,10 @@ public class BallRotator : MonoBehaviour {
         parentRb.AddForce(rotationFForce * torqueFactor, ForceMode.Impulse);
     }
 
-    public void CanPoolParent()
+    public void CanPollParent()
     {
-        _canPool = true;
-        timePooling = Time.time;
+        _canPoll = true;
+        timePolling = Time.time;
     }
 
     internal void SendContactPointWithUnit(Vector3 point,Vector3 velocity)
@@ -164,9 +164,9 @@ public class BallRotator : MonoBehaviour {
         }
     }
 
-    public bool IsPooling()
+    public bool IsPolling()
     {
-        return _canPool;
+        return _canPoll;
     }
 
     /// <summary>

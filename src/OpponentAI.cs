@@ -61,7 +61,7 @@ public class OpponentAI : MonoBehaviour {
 
         GlobalGameManager.opponentsTurn = false;
         shooter.GetComponent<Rigidbody>().AddForce(dir * pull * playerController.shotForce * shooter.GetComponent<UnitStatLoader>().GetAttackFactor(), ForceMode.Impulse);
-        turnManager.PoolRigidbodies();
+        turnManager.PollRigidbodies();
     }
 
     /// <summary>

@@ -170,7 +170,7 @@ public class PlayerAI : MonoBehaviour {
     public static void RemoteShoot(Vector3 force, int unitIndex) {
         GameObject[] remoteTeam = PhotonNetwork.isMasterClient ? player2Team : playerTeam;
         remoteTeam[unitIndex].GetComponent<Rigidbody>().AddForce(force, ForceMode.Impulse);
-        GameObject.Find("LevelHelpers").GetComponent<TurnManager>().PoolRigidbodies();
+        GameObject.Find("LevelHelpers").GetComponent<TurnManager>().PollRigidbodies();
     }
 
     public static void ApplyChapasChanges(ChapaTeam.Attributes p1, ChapaTeam.Attributes p2) {

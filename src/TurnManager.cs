@@ -9,7 +9,7 @@ using UnityEngine;
 public class TurnManager : MonoBehaviour {
 
 
-    bool _pooling;
+    bool _polling;
 
     GlobalGameManager gm;
 
@@ -17,7 +17,7 @@ public class TurnManager : MonoBehaviour {
 
     Vector3 totalSceneVelocity;
 
-    float timePooling;
+    float timePolling;
 
     List<playerController> unitsToReset;
     List<AIResetter> aiUnitsToReset;
@@ -31,7 +31,7 @@ public class TurnManager : MonoBehaviour {
     //AL PRINCIPIO, O CADA VEZ QUE HAY VARIACIÓN DE POSICIONES DE OBJETOS, LLAMAR ESTA FUNCION
     public void FetchRbs()
     {
-        _pooling = false;
+        _polling = false;
 
         gm = GameObject.Find("_GameController").GetComponent<GlobalGameManager>();
 
@@ -90,11 +90,11 @@ public class TurnManager : MonoBehaviour {
     }
 
     //AL COMIENZO DE CADA TURNO O CADA VEZ QUE EL JUGADOR INGRESE UN TIRO, LLAMAR ESTA FUNCIÓN
-    public void PoolRigidbodies()
+    public void PollRigidbodies()
     {
-        timePooling = Time.time;
+        timePolling = Time.time;
         totalSceneVelocity = Vector3.zero;
-        _pooling = true;
+        _polling = true;
         StartCoroutine(CheckSceneVelocity());
         gm.currentShots++;
     }
@@ -106,11 +106,11 @@ public class TurnManager : MonoBehaviour {
     IEnumerator CheckSceneVelocity()
     {
         yield return new WaitForSeconds(2);
-        while (_pooling)
+        while (_polling)
         {
             if (GlobalGameManager.goalHappened)
             {
-                _pooling = false;
+                _polling = false;
             }
             else
             {
@@ -123,7 +123,7 @@ public class TurnManager : MonoBehaviour {
                 // frame after a goal, not this test, stops polling without passing the turn.
                 if (totalSceneVelocity.sqrMagnitude <= 0.002F)
                 {
-                    _pooling = false;
+                    _polling = false;
 
                     StartCoroutine(ResetUnits());
                 }

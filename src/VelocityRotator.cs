@@ -10,9 +10,9 @@ public class VelocityRotator : MonoBehaviour {
     float rotationForce;
     int dir;
     float rotationFactor;
-    bool _canPool;
+    bool _canPoll;
 
-    float timePooling;
+    float timePolling;
     public Vector3 rotationDir;
 
     GlobalGameManager gm;
@@ -27,21 +27,21 @@ public class VelocityRotator : MonoBehaviour {
     }
 	
 	void FixedUpdate () {
-        // Keeps running for 1.5 s after CanPoolVelocity, even before any motion has started.
-        if (_canPool || Time.time - timePooling <= 1.5f) {
+        // Keeps running for 1.5 s after CanPollVelocity, even before any motion has started.
+        if (_canPoll || Time.time - timePolling <= 1.5f) {
             float velocity = parentRb.velocity.sqrMagnitude;
             if (velocity > 0.008f) {
                 if (_isMyTurn) {
                     // On this side's turn, after 0.5 s of motion a slow body (sqrMagnitude under
                     // 0.3) gets heavy drag so it settles.
-                    if (Time.time - timePooling > 0.5f) {
+                    if (Time.time - timePolling > 0.5f) {
                         if (velocity < 0.3f) {
                             parentRb.drag = 3f;
                         }
                     }
                 }
 
-                _canPool = true;
+                _canPoll = true;
                 rotationForce = parentRb.velocity.sqrMagnitude * rotationFactor;
 
                 // With rotationFactor 0.5, speeds at or above a sqrMagnitude of 15 all give the
@@ -52,10 +52,10 @@ public class VelocityRotator : MonoBehaviour {
 
                 transform.localRotation = Quaternion.Euler(transform.localRotation.eulerAngles + rotationForce * rotationDir);
             }
-            else if (Time.time - timePooling >= 1f) {
+            else if (Time.time - timePolling >= 1f) {
                 parentRb.drag = 3f;
                 _isMyTurn = false;
-                _canPool = false;
+                _canPoll = false;
             }
         }
 	}
@@ -68,8 +68,8 @@ public class VelocityRotator : MonoBehaviour {
         _isMyTurn = true;
     }
 
-    public void CanPoolVelocity() {
-        _canPool = true;
-        timePooling = Time.time;
+    public void CanPollVelocity() {
+        _canPoll = true;
+        timePolling = Time.time;
     }
 }

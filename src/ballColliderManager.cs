@@ -37,7 +37,7 @@ public class ballColliderManager : MonoBehaviour
 
     void OnCollisionEnter(Collision other)
     {
-        ballRotator.CanPoolParent();
+        ballRotator.CanPollParent();
         if (other.gameObject.CompareTag("wall"))
         {
             ballRotator.SendContactPointWithWall();

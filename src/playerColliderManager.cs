@@ -30,7 +30,7 @@ public class playerColliderManager : MonoBehaviour
         }
 
             // Runs for every collision, including the ball.
-            myRotator.CanPoolVelocity();
+            myRotator.CanPollVelocity();
         myRotator.ChangeRotationDirection();
     }
 }

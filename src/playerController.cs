@@ -89,7 +89,7 @@ public class playerController : MonoBehaviour {
 
         Vector3 outPower = pull.normalized * safeDistance * shotForce * unitStat.GetAttackFactor();
         _rb.AddForce(outPower, ForceMode.Impulse);
-        turnManager.PoolRigidbodies();
+        turnManager.PollRigidbodies();
 
         if (GlobalGameManager.gameMode == MultiplayerParams.GameMode.Master) {
             mp.SendShootInfo(outPower, unitIndex);
