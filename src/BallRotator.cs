@@ -89,8 +89,8 @@ public class BallRotator : MonoBehaviour {
 
     internal void ApplyEffectForce(Vector3 impactPoint)
     {
-        Vector3 rotationFForce = new Vector3(rotationDegrees, 0f, 0f);
-        parentRb.AddForce(rotationFForce * torqueFactor, ForceMode.Impulse);
+        Vector3 rotationForce = new Vector3(rotationDegrees, 0f, 0f);
+        parentRb.AddForce(rotationForce * torqueFactor, ForceMode.Impulse);
     }
 
     public void CanPollParent()
@@ -138,9 +138,9 @@ public class BallRotator : MonoBehaviour {
         {
             // Side of the field, judged by x sign, chooses which goal center the corner bounce
             // aims toward.
-            bool isPlayerNoob = transform.position.x < 0f ? true : false;
+            bool onPlayerSide = transform.position.x < 0f;
             Vector3 normal;
-            if (isPlayerNoob)
+            if (onPlayerSide)
             {
                 normal = (playerGoalCenter.position - transform.position).normalized;
             }

@@ -60,22 +60,22 @@ public class ChapaBuyer : MonoBehaviour
 		
 		int currentLevel = MultiplayerParams.Instance.localPlayer.GetChapaLevel (chapa.index);
 		
-		ChapaTeam.Attributes auxAtt = chapa.GetChapaAttributes(currentLevel);
+		ChapaTeam.Attributes currentAttributes = chapa.GetChapaAttributes(currentLevel);
 		
-		ChapaTeam.Attributes auxAttNext = chapa.GetChapaAttributes(currentLevel + 1);
+		ChapaTeam.Attributes nextAttributes = chapa.GetChapaAttributes(currentLevel + 1);
 		
 		currentChapa.chapaName.text = upgradedChapa.chapaName.text = chapa.ChapaName;
 		
 		cost.text = chapa.price.ToString("N0");
 		
-		currentChapa.attackValue.text = auxAtt.ataque.ToString();
-		currentChapa.defValue.text = auxAtt.defensa.ToString();
-		currentChapa.effValue.text = auxAtt.efecto.ToString();
+		currentChapa.attackValue.text = currentAttributes.ataque.ToString();
+		currentChapa.defValue.text = currentAttributes.defensa.ToString();
+		currentChapa.effValue.text = currentAttributes.efecto.ToString();
 		
 		// Stat bars treat 20 as full, so an attack of 10 fills half the bar.
-		currentChapa.atkFill.fillAmount = auxAtt.ataque / 20f;
-		currentChapa.defFill.fillAmount = auxAtt.defensa / 20f;
-		currentChapa.effFill.fillAmount = auxAtt.efecto / 20f;
+		currentChapa.atkFill.fillAmount = currentAttributes.ataque / 20f;
+		currentChapa.defFill.fillAmount = currentAttributes.defensa / 20f;
+		currentChapa.effFill.fillAmount = currentAttributes.efecto / 20f;
 		
 		currentChapa.level.text = currentLevel.ToString();
 		currentChapa.design.sprite = chapa._Design.sprite;
@@ -91,13 +91,13 @@ public class ChapaBuyer : MonoBehaviour
 		}
 		
 		//UPGRADED
-		upgradedChapa.attackValue.text = auxAttNext.ataque.ToString();
-		upgradedChapa.defValue.text = auxAttNext.defensa.ToString();
-		upgradedChapa.effValue.text = auxAttNext.efecto.ToString();
+		upgradedChapa.attackValue.text = nextAttributes.ataque.ToString();
+		upgradedChapa.defValue.text = nextAttributes.defensa.ToString();
+		upgradedChapa.effValue.text = nextAttributes.efecto.ToString();
 		
-		upgradedChapa.atkFill.fillAmount = auxAttNext.ataque / 20f;
-		upgradedChapa.defFill.fillAmount = auxAttNext.defensa / 20f;
-		upgradedChapa.effFill.fillAmount = auxAttNext.efecto / 20f;
+		upgradedChapa.atkFill.fillAmount = nextAttributes.ataque / 20f;
+		upgradedChapa.defFill.fillAmount = nextAttributes.defensa / 20f;
+		upgradedChapa.effFill.fillAmount = nextAttributes.efecto / 20f;
 		
 		upgradedChapa.level.text = (currentLevel + 1).ToString();
 		upgradedChapa.design.sprite = chapa._Design.sprite;

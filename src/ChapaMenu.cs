@@ -89,16 +89,16 @@ public class ChapaMenu : MonoBehaviour
         NameText.text = ChapaName;
         LevelText.text = level.ToString();
 
-        ChapaTeam.Attributes tmpAttributes = GetChapaAttributes();
-        AtkText.text = tmpAttributes.ataque.ToString();
-        DefText.text = tmpAttributes.defensa.ToString();
-        EffText.text = tmpAttributes.efecto.ToString();
+        ChapaTeam.Attributes attributes = GetChapaAttributes();
+        AtkText.text = attributes.ataque.ToString();
+        DefText.text = attributes.defensa.ToString();
+        EffText.text = attributes.efecto.ToString();
 
         // Bars are scaled against 20, the top of the attribute range, so a stat of 10 fills half
         // the bar.
-        AtkFiller.fillAmount = ((float)tmpAttributes.ataque / 20);
-        DefFiller.fillAmount = ((float)tmpAttributes.defensa / 20);
-        EffFiller.fillAmount = ((float)tmpAttributes.efecto / 20);
+        AtkFiller.fillAmount = ((float)attributes.ataque / 20);
+        DefFiller.fillAmount = ((float)attributes.defensa / 20);
+        EffFiller.fillAmount = ((float)attributes.efecto / 20);
 
         // Owned caps drop the grey material so they draw in colour; unowned caps get it back in
         // the else branch.

@@ -98,12 +98,12 @@ public class DailyRewardsSetup : MonoBehaviour {
         // 15+1*5=20.
         if ((rewardsCollected + 1) % 7 != 0) {
             if (rewardsCollected % 2 == 0) {
-                int val = 100 + ((rewardsCollected / 2) * 50);
-                MultiplayerParams.Instance.localPlayer.AddCoinsToPlayer(val, true);
+                int coins = 100 + ((rewardsCollected / 2) * 50);
+                MultiplayerParams.Instance.localPlayer.AddCoinsToPlayer(coins, true);
             }
             else {
-                int val = 15 + ((rewardsCollected / 2) * 5);
-                MultiplayerParams.Instance.localPlayer.AddbilletesToPlayer(val);
+                int billetes = 15 + ((rewardsCollected / 2) * 5);
+                MultiplayerParams.Instance.localPlayer.AddbilletesToPlayer(billetes);
             }
         }
         else {

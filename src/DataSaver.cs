@@ -818,9 +818,9 @@ public class PlayerData
 		this.id = index;
 	}
 
-	internal void SetPlayerBilletes(int v)
+	internal void SetPlayerBilletes(int newBilletes)
 	{
-		this.billetes = v;
+		this.billetes = newBilletes;
         TopBarScript.instance.UpdateBarData();
 	}
 

@@ -745,16 +745,16 @@ public class GlobalGameManager : MonoBehaviour
         return;
     }
 
-    internal void GoalScored(int v)
+    internal void GoalScored(int whoScored)
     {
         if(_isMultiplayer) {
             if (PhotonNetwork.isMasterClient)
             {
-                StartCoroutine(managePostGoal(v == 0 ? "Player" : "Opponent"));
-                mp.SendGoalScored(v);
+                StartCoroutine(managePostGoal(whoScored == 0 ? "Player" : "Opponent"));
+                mp.SendGoalScored(whoScored);
             }
         } else {
-            StartCoroutine(managePostGoal(v == 0 ? "Player" : "Opponent"));
+            StartCoroutine(managePostGoal(whoScored == 0 ? "Player" : "Opponent"));
         }
 	}
 

@@ -33,9 +33,9 @@ public class MPGameUI : MonoBehaviour {
         waitingText.text = "Game starts in...";
     }
 
-    internal void UpdateTime(float v)
+    internal void UpdateTime(float secondsLeft)
     {
-        timerText.text = v.ToString("N0");
+        timerText.text = secondsLeft.ToString("N0");
     }
 
     internal void GameHasBegun()

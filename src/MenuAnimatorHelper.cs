@@ -5,12 +5,12 @@ using UnityEngine;
 /// </summary>
 public class MenuAnimatorHelper : MonoBehaviour
 {
-    private Animator Animatorr;
+    private Animator animator;
     private int ParametersCount;
 
     private void Start()
     {
-        Animatorr = GetComponent<Animator>();
+        animator = GetComponent<Animator>();
         // Reads parameterCount from a second GetComponent call.
         ParametersCount = GetComponent<Animator>().parameterCount;
     }

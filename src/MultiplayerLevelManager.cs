@@ -71,9 +71,9 @@ public class MultiplayerLevelManager : Photon.PunBehaviour
         photonView.RPC("FetchUnits", PhotonTargets.OthersBuffered, new object[0]);
     }
 
-    internal void SendGoalScored(int v)
+    internal void SendGoalScored(int whoScored)
     {
-        photonView.RPC("GoalScored", PhotonTargets.Others, v);
+        photonView.RPC("GoalScored", PhotonTargets.Others, whoScored);
     }
 
     internal void SendPassTurn()

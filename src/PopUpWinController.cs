@@ -65,14 +65,14 @@ public class PopUpWinController : MonoBehaviour
 		// With 500 coins this pays out 50 per step; the float loop runs about ten or eleven times,
 		// so the exact total depends on float rounding.
 		int stepCoins = (int)(_currReward * _timeStep);
-		int remaininCoins = 0;
-		remaininCoins = _currReward;
+		int remainingCoins = 0;
+		remainingCoins = _currReward;
 
 		for (float step = 0f; step <= 1f; step += _timeStep)
 		{
 			// The second argument, which saves, is true on the last step, when no more than one
 			// step is left to pay.
-			if(remaininCoins <= stepCoins)
+			if(remainingCoins <= stepCoins)
 			{
 				MultiplayerParams.Instance.localPlayer.AddCoinsToPlayer(stepCoins, true);
 			}
@@ -81,7 +81,7 @@ public class PopUpWinController : MonoBehaviour
 				MultiplayerParams.Instance.localPlayer.AddCoinsToPlayer(stepCoins, false);
 			}
 
-			remaininCoins -= stepCoins;
+			remainingCoins -= stepCoins;
 
 			alpha -= _timeStep;
 			coinsImage.color = new Color(1,1,1,alpha);

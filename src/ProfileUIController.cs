@@ -52,25 +52,25 @@ public class ProfileUIController : MonoBehaviour
 	/// </summary>
 	private void UpdateData()
 	{
-		PlayerData aux = MultiplayerParams.Instance.localPlayer;
+		PlayerData player = MultiplayerParams.Instance.localPlayer;
 		
-		name.text = aux.GetPlayerName();
-		coins.text = aux.coins.ToString("N0");
-		billetes.text = aux.billetes.ToString("N0");
+		name.text = player.GetPlayerName();
+		coins.text = player.coins.ToString("N0");
+		billetes.text = player.billetes.ToString("N0");
 
-		totalgames.text = aux.GetTotalGames().ToString();
-		wongames.text = aux.GetWonGames().ToString() + " (" + ((1.0f * aux.wongames / aux.totalgames) * 100f).ToString("N0") + "%)";
+		totalgames.text = player.GetTotalGames().ToString();
+		wongames.text = player.GetWonGames().ToString() + " (" + ((1.0f * player.wongames / player.totalgames) * 100f).ToString("N0") + "%)";
 
-		if(aux.GetWonGames() == 0 || aux.GetTotalGames() == 0)
+		if(player.GetWonGames() == 0 || player.GetTotalGames() == 0)
 		{
 			wongames.text = "0";
 		}
 
-		goals.text = aux.GetGoals().ToString();
+		goals.text = player.GetGoals().ToString();
 
-		ChapaMenu aaux = chapasMenu.ChapasArray[MultiplayerParams.Instance.localPlayer.GetSelectedChapa()];
-		designChapa.sprite = aaux._Design.sprite;
-		design2Chapa.sprite = aaux._Design2.sprite;
+		ChapaMenu selectedChapa = chapasMenu.ChapasArray[MultiplayerParams.Instance.localPlayer.GetSelectedChapa()];
+		designChapa.sprite = selectedChapa._Design.sprite;
+		design2Chapa.sprite = selectedChapa._Design2.sprite;
 	}
 
 	public void EditNameButton()

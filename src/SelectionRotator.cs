@@ -19,7 +19,7 @@ public class SelectionRotator : MonoBehaviour {
         if (_isActive) _trans.Rotate(Vector3.forward, speed * Time.deltaTime);
     }
 
-    public void ActivateSelectors(bool v) {
-        _isActive = v;
+    public void ActivateSelectors(bool active) {
+        _isActive = active;
     }
 }

@@ -77,12 +77,12 @@ public class SettingsUIController : MonoBehaviour
 			// icon to the end, which makes the scrolling look endless.
 			if(iconsScroll.localPosition.x <= iconsLimit.localPosition.x)
 			{
-				Transform temp = iconsScroll.GetChild(0);
-				var x = iconsScroll.anchoredPosition;
-				x.x += size;
+				Transform firstIcon = iconsScroll.GetChild(0);
+				var stripPosition = iconsScroll.anchoredPosition;
+				stripPosition.x += size;
 				
-				iconsScroll.anchoredPosition = x;
-				temp.SetAsLastSibling();
+				iconsScroll.anchoredPosition = stripPosition;
+				firstIcon.SetAsLastSibling();
 			}
 		}
 	}

@@ -287,19 +287,19 @@ public class TournamentController : MonoBehaviour
     /// </summary>
     IEnumerator WaitForCoin()
     {
-        int localRew = currReward;
+        int remainingReward = currReward;
 
         for (int i = 0; i < 5; i++)
         {
             yield return new WaitForSeconds(0.2f);
             P1Pool[i].gameObject.SetActive(true); 
 
-            int part = i < 4 ? currReward / 5 : localRew;
+            int part = i < 4 ? currReward / 5 : remainingReward;
             MultiplayerParams.Instance.localPlayer.AddCoinsToPlayer(part, true);
 
 
-            localRew -= part;
-            rewardText.text = localRew.ToString("N0");
+            remainingReward -= part;
+            rewardText.text = remainingReward.ToString("N0");
         }
 
         StartCoroutine(DataSaver.Instance.rate.StartCeck());
@@ -400,7 +400,7 @@ public class TournamentController : MonoBehaviour
 
         List<int> indexToRemove = new List<int>();
 
-        int Play1;
+        int coinFlip;
 
         for (int i = 0; i < 16; i += 2)
         {
@@ -414,9 +414,9 @@ public class TournamentController : MonoBehaviour
             {
                 // Rounding a float in 0..1 gives a coin flip choosing which of the two other caps
                 // is knocked out.
-                Play1 = Mathf.RoundToInt(UnityEngine.Random.Range(0f, 1f));
+                coinFlip = Mathf.RoundToInt(UnityEngine.Random.Range(0f, 1f));
 
-                if (Play1 == 0)
+                if (coinFlip == 0)
                 {
                     indexToRemove.Add(i);
                 }
@@ -477,7 +477,7 @@ public class TournamentController : MonoBehaviour
 
         List<int> indexToRemove = new List<int>();
 
-        int Play1;
+        int coinFlip;
 
         for (int i = 0; i < 8; i += 2)
         {
@@ -487,9 +487,9 @@ public class TournamentController : MonoBehaviour
             }
             else
             {
-                Play1 = Mathf.RoundToInt(UnityEngine.Random.Range(0f, 1f));
+                coinFlip = Mathf.RoundToInt(UnityEngine.Random.Range(0f, 1f));
 
-                if (Play1 == 0)
+                if (coinFlip == 0)
                 {
                     indexToRemove.Add(i);
                 }
@@ -545,7 +545,7 @@ public class TournamentController : MonoBehaviour
 
         List<int> indexToRemove = new List<int>();
 
-        int play1;
+        int coinFlip;
 
         for (int i = 0; i < 4; i += 2)
         {
@@ -555,9 +555,9 @@ public class TournamentController : MonoBehaviour
             }
             else
             {
-                play1 = Mathf.RoundToInt(UnityEngine.Random.Range(0f, 1f));
+                coinFlip = Mathf.RoundToInt(UnityEngine.Random.Range(0f, 1f));
 
-                if (play1 == 0)
+                if (coinFlip == 0)
                 {
                     indexToRemove.Add(i);
                 }
@@ -709,11 +709,11 @@ public class TournamentController : MonoBehaviour
     }
 
     /// <summary>
-    /// Looks up the attributes of cap index p in chapasController.ChapasArray.
+    /// Looks up the attributes of cap index chapaIndex in chapasController.ChapasArray.
     /// </summary>
-    internal ChapaTeam.Attributes GetAttributes(int p)
+    internal ChapaTeam.Attributes GetAttributes(int chapaIndex)
     {
-        var chapa = chapasController.ChapasArray[p];
+        var chapa = chapasController.ChapasArray[chapaIndex];
 
         return chapa.GetChapaAttributes();
     }

@@ -191,21 +191,21 @@ public class TournamentScript : MonoBehaviour
     IEnumerator AddCoins()
     {
         moneyParticles.Play();
-        int remaininCoins = 0;
+        int remainingCoins = 0;
         if (!isX2)
         {
-            remaininCoins = currReward;
+            remainingCoins = currReward;
         }
         else
         {
-            remaininCoins = currReward * 2;
+            remainingCoins = currReward * 2;
         }
         
-        while(remaininCoins > 0)
+        while(remainingCoins > 0)
         {
             yield return new WaitForSeconds(0.1f);
             // The boolean passed is true only on the final steps, when less than 100 remains.
-            if (remaininCoins < 100)
+            if (remainingCoins < 100)
             {
                 MultiplayerParams.Instance.localPlayer.AddCoinsToPlayer((currReward / 10), true);
             }
@@ -213,8 +213,8 @@ public class TournamentScript : MonoBehaviour
             {
                 MultiplayerParams.Instance.localPlayer.AddCoinsToPlayer((currReward / 10), false);
             }
-            remaininCoins -= (currReward / 10);
-            rewardText.text = remaininCoins.ToString("N0");
+            remainingCoins -= (currReward / 10);
+            rewardText.text = remainingCoins.ToString("N0");
         }
         
         // Offers the rating window after missions 1, 4, 7 and so on.

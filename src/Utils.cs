@@ -21,8 +21,8 @@ public static class Utils
         if (val >= srcMax) return dstMax;
         if (val <= srcMin) return dstMin;
 
-		float dd = 1f * (val - srcMin) / (srcMax - srcMin);
+		float fraction = 1f * (val - srcMin) / (srcMax - srcMin);
 
-		return Mathf.RoundToInt(Mathf.Lerp(dstMin, dstMax, dd));
+		return Mathf.RoundToInt(Mathf.Lerp(dstMin, dstMax, fraction));
     }
 }

@@ -56,7 +56,7 @@ public class VSWindow : MonoBehaviour {
 	public Sprite europeLogo;
 	public Sprite usaLogo;
 
-	private int dotz=0;
+	private int dotCount=0;
 
 	void OnEnable(){
 		step = 0;
@@ -84,26 +84,26 @@ public class VSWindow : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Runs every 0.5s; dotz cycles 0..3, adding one trailing dot per tick.
+	/// Runs every 0.5s; dotCount cycles 0..3, adding one trailing dot per tick.
 	/// </summary>
 	void RandomDotOn(){
 		dotsParent.GetChild (UnityEngine.Random.Range(0,dotsParent.childCount)).GetComponent<Animation> ().Play ();
 
-		if (dotz == 0)
+		if (dotCount == 0)
 			StatusText.text = "Searching for rival";
 
-		if (dotz == 1)
+		if (dotCount == 1)
 			StatusText.text = "Searching for rival.";
 
-		if (dotz == 2)
+		if (dotCount == 2)
 			StatusText.text = "Searching for rival..";
 
-		if (dotz == 3) {
+		if (dotCount == 3) {
 			StatusText.text = "Searching for rival...";
 			// Set to -1 so the increment below wraps it back to 0.
-			dotz = -1;
+			dotCount = -1;
 		}
-		dotz++;
+		dotCount++;
 
 	}
 
