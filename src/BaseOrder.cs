@@ -36,8 +36,7 @@ public class BaseOrder : MonoBehaviour {
     /// </summary>
     private float GetNewBaseHeight()
     {
-        float newHeight = 0f;
-        return newHeight;
+        return 0f;
     }
 
     public void CanReorder()

@@ -96,9 +96,9 @@ public class ChapaMenu : MonoBehaviour
 
         // Bars are scaled against 20, the top of the attribute range, so a stat of 10 fills half
         // the bar.
-        AtkFiller.fillAmount = ((float)attributes.ataque / 20);
-        DefFiller.fillAmount = ((float)attributes.defensa / 20);
-        EffFiller.fillAmount = ((float)attributes.efecto / 20);
+        AtkFiller.fillAmount = attributes.ataque / 20f;
+        DefFiller.fillAmount = attributes.defensa / 20f;
+        EffFiller.fillAmount = attributes.efecto / 20f;
 
         // Owned caps drop the grey material so they draw in colour; unowned caps get it back in
         // the else branch.

@@ -298,8 +298,7 @@ public class NewPlayerSaveData
 
 	public override string ToString()
 	{
-		String str = "Money: " + money;
-		return str;
+		return "Money: " + money;
 	}
 
 	/// <summary>
@@ -383,8 +382,7 @@ public class PlayerSaveData
 
     public override string ToString()
     {
-        String str = "Last day: " + lastDay;
-        return str;
+        return "Last day: " + lastDay;
     }
 
     /// <summary>

@@ -281,7 +281,7 @@ public class GlobalGameManager : MonoBehaviour
 			Camera.main.GetComponent<AudioSource>().volume = .25f;
 		}
 
-        if ((float)Screen.width/(float)Screen.height >= 1.3f && (float)Screen.width / (float)Screen.height <= 1.4f)
+        if ((float)Screen.width / Screen.height >= 1.3f && (float)Screen.width / Screen.height <= 1.4f)
         {
             Camera.main.orthographicSize = 16.5f;
         }
@@ -598,8 +598,8 @@ public class GlobalGameManager : MonoBehaviour
     private void SetTimerText() {
 		float timeLeft = timeLimit - (Time.time - initMatchTime);
 		if (timeLeft >= 0) {
-			int min = (int)(timeLeft) / 60;
-			int sec = (int)(timeLeft) - (min * 60);
+			int min = (int)timeLeft / 60;
+			int sec = (int)timeLeft - (min * 60);
 			timerText.text = min.ToString() + " : " + sec.ToString("00");
 		} else {
 			timerText.text = "0 : 00";

@@ -11,8 +11,7 @@ public class MenuAnimatorHelper : MonoBehaviour
     private void Start()
     {
         animator = GetComponent<Animator>();
-        // Reads parameterCount from a second GetComponent call.
-        ParametersCount = GetComponent<Animator>().parameterCount;
+        ParametersCount = animator.parameterCount;
     }
 
     public void ResetTriggers()

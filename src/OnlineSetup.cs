@@ -34,12 +34,12 @@ public class OnlineSetup : MonoBehaviour {
         costText.text = cost.ToString("N0");
         goalsText.text = goals.ToString() + " Goals";
         wins = 0;
-        // wins minus (wins / reqVictories) * reqVictories is the remainder, e.g. 7 wins with 3
-        // required shows "1/3"; reqVictories of zero throws a division error here.
-        reqVictoriesText.text = (wins - (wins / reqVictories) * reqVictories).ToString() + "/" + reqVictories.ToString();
-        // The casts to float are needed, since integer division would leave the bar at 0 until it
+        // The remainder of wins over reqVictories, e.g. 7 wins with 3 required shows "1/3";
+        // reqVictories of zero throws a division error here.
+        reqVictoriesText.text = (wins % reqVictories).ToString() + "/" + reqVictories.ToString();
+        // The cast to float is needed, since integer division would leave the bar at 0 until it
         // was full.
-        progressFiller.fillAmount = (float)(wins - (wins / reqVictories) * reqVictories) / (float)reqVictories;
+        progressFiller.fillAmount = (float)(wins % reqVictories) / reqVictories;
 
     }
 

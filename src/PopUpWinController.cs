@@ -65,8 +65,7 @@ public class PopUpWinController : MonoBehaviour
 		// With 500 coins this pays out 50 per step; the float loop runs about ten or eleven times,
 		// so the exact total depends on float rounding.
 		int stepCoins = (int)(_currReward * _timeStep);
-		int remainingCoins = 0;
-		remainingCoins = _currReward;
+		int remainingCoins = _currReward;
 
 		for (float step = 0f; step <= 1f; step += _timeStep)
 		{

@@ -452,7 +452,7 @@ public class TournamentController : MonoBehaviour
 
         indice_player_position[1] = indicesTorneo.IndexOf(playerChapa); 
 
-        cuartosObj.transform.GetChild((indice_player_position[1])).gameObject.AddComponent<ScaleAnimator>();
+        cuartosObj.transform.GetChild(indice_player_position[1]).gameObject.AddComponent<ScaleAnimator>();
 
         return ganadores;
     }
@@ -520,7 +520,7 @@ public class TournamentController : MonoBehaviour
 
         indice_player_position[2] = indicesTorneo.IndexOf(playerChapa);
 
-        semisObj.transform.GetChild((indice_player_position[2])).gameObject.AddComponent<ScaleAnimator>();
+        semisObj.transform.GetChild(indice_player_position[2]).gameObject.AddComponent<ScaleAnimator>();
 
         return ganadores;
     }
@@ -589,7 +589,7 @@ public class TournamentController : MonoBehaviour
 
         indice_player_position[3] =  indicesTorneo.IndexOf(playerChapa);
 
-        finalObj.transform.GetChild((indice_player_position[3])).gameObject.AddComponent<ScaleAnimator>();
+        finalObj.transform.GetChild(indice_player_position[3]).gameObject.AddComponent<ScaleAnimator>();
 
         return ganadores;
     }

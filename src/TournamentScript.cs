@@ -207,13 +207,13 @@ public class TournamentScript : MonoBehaviour
             // The boolean passed is true only on the final steps, when less than 100 remains.
             if (remainingCoins < 100)
             {
-                MultiplayerParams.Instance.localPlayer.AddCoinsToPlayer((currReward / 10), true);
+                MultiplayerParams.Instance.localPlayer.AddCoinsToPlayer(currReward / 10, true);
             }
             else
             {
-                MultiplayerParams.Instance.localPlayer.AddCoinsToPlayer((currReward / 10), false);
+                MultiplayerParams.Instance.localPlayer.AddCoinsToPlayer(currReward / 10, false);
             }
-            remainingCoins -= (currReward / 10);
+            remainingCoins -= currReward / 10;
             rewardText.text = remainingCoins.ToString("N0");
         }
         
@@ -259,7 +259,7 @@ public class TournamentScript : MonoBehaviour
     public int GetChallengeReward()
     {
         // The cup of the mission the window shows: ten to a cup, missions 1 to 10 in cup 0.
-        currCup = ((progress - (missionDone ? 2 : 1)) / 10);
+        currCup = (progress - (missionDone ? 2 : 1)) / 10;
 
         if (currCup > 6)
             currCup = 6;

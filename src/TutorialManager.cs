@@ -39,9 +39,9 @@ public class TutorialManager {
         } else if (tutorialStep == 1) {
             ballPos = new Vector3 (-8.2f, -.7f, -.97f);
         } else if (tutorialStep == 2) {
-            ballPos = new Vector3 (-7.56f, -(6.37f), -.97f);
+            ballPos = new Vector3 (-7.56f, -6.37f, -.97f);
         } else {
-            ballPos = new Vector3 (-10.17f, -(8.09f), -.97f);
+            ballPos = new Vector3 (-10.17f, -8.09f, -.97f);
         }
         return ballPos;
     }
@@ -69,7 +69,7 @@ public class TutorialManager {
         } else if (tutorialStep == 2) {
             playerPos = new Vector3 (-2.91f, -.7f, -.97f);
         } else {
-            playerPos = new Vector3 (-7.81f, -(10.17f), -.97f);
+            playerPos = new Vector3 (-7.81f, -10.17f, -.97f);
         }
         return playerPos;
     }

@@ -5,8 +5,6 @@ using UnityEngine;
 /// </summary>
 public class mouseFollow : MonoBehaviour
 {
-    Vector3 tmpPosition;
-
     /// <summary>
     /// Fixed z for this object; x and y come from UpdatePosition.
     /// </summary>
@@ -20,9 +18,7 @@ public class mouseFollow : MonoBehaviour
 
     public void UpdatePosition(Vector3 pos)
     {
-        tmpPosition = pos;
-
-        transform.position = new Vector3(tmpPosition.x, tmpPosition.y, zOffset);
+        transform.position = new Vector3(pos.x, pos.y, zOffset);
 
     }
 }
