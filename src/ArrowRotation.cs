@@ -76,15 +76,7 @@ public class ArrowRotation : Photon.PunBehaviour
         currentOffset += new Vector2(Time.deltaTime * offsetSpeed * intensity, 0f);
         planeMat.SetTextureOffset("_MainTex", currentOffset);
 
-        // colorGradient and its alphaKeys are copies, so the changed keys are set back on the line.
-        Gradient gradient = prolongacion.colorGradient;
-        GradientAlphaKey[] alphaKeys = gradient.alphaKeys;
-        for (int i = 0; i < alphaKeys.Length; i++)
-        {
-            alphaKeys[i] = new GradientAlphaKey(intensity / (minIntensity * 2), 0f);
-        }
-        gradient.alphaKeys = alphaKeys;
-        prolongacion.colorGradient = gradient;
+        SetExtensionAlpha(intensity / (minIntensity * 2));
 
         prolongacion.transform.localPosition = new Vector3(spriteRenderer.size.x + 0.25f, 0f, 0f);
 
@@ -105,6 +97,21 @@ public class ArrowRotation : Photon.PunBehaviour
             // the attack extension.
             photonView.RPC("SynchronizeArrow", PhotonTargets.Others, origin.x, origin.y, intensity);
         }
+    }
+
+    /// <summary>
+    /// colorGradient and its alphaKeys are copies, so the changed keys are set back on the line.
+    /// </summary>
+    private void SetExtensionAlpha(float alpha)
+    {
+        Gradient gradient = prolongacion.colorGradient;
+        GradientAlphaKey[] alphaKeys = gradient.alphaKeys;
+        for (int i = 0; i < alphaKeys.Length; i++)
+        {
+            alphaKeys[i] = new GradientAlphaKey(alpha, 0f);
+        }
+        gradient.alphaKeys = alphaKeys;
+        prolongacion.colorGradient = gradient;
     }
 
     internal void DeactivateArrow()
@@ -134,14 +141,7 @@ public class ArrowRotation : Photon.PunBehaviour
         currentOffset += new Vector2(Time.deltaTime * offsetSpeed * intensity, 0f);
         planeMat.SetTextureOffset("_MainTex", currentOffset);
 
-        Gradient gradient = prolongacion.colorGradient;
-        GradientAlphaKey[] alphaKeys = gradient.alphaKeys;
-        for (int i = 0; i < alphaKeys.Length; i++)
-        {
-            alphaKeys[i] = new GradientAlphaKey(intensity / (minIntensity * 2), 0f);
-        }
-        gradient.alphaKeys = alphaKeys;
-        prolongacion.colorGradient = gradient;
+        SetExtensionAlpha(intensity / (minIntensity * 2));
 
         prolongacion.transform.localPosition = new Vector3(spriteRenderer.size.x + 0.25f, 0f, 0f);
 
